@@ -168,7 +168,7 @@ public class HangarUI : MonoBehaviour
 			startButton.SetActive(true);
 		}else{
 			switch (currentAircraft.unlockMethod) {
-			case ShopItem.unlockType.Normal:
+			case ShopItem.unlockType.Purchase:
 				purchaseNormalButton.SetActive(true);
 				priceNormalText.text = currentAircraft.normalPrice+"";
 				break;

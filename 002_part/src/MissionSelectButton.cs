@@ -88,7 +88,7 @@ public class MissionSelectButton : MonoBehaviour
 			}
 		}
 
-		if (mission.gameMode == MissionObject.MissionType.FreePlay) 
+		if (mission.gameMode == MissionObject.MissionType.FreeFlight) 
 		{
 			// For free play the star1 slot is read as negative total minutes; e.g. -135 becomes
 			// 135, shown as 02:15.

@@ -179,7 +179,7 @@ public class MissionsMenu : MonoBehaviour
 	public void showConfirmScreen()
 	{
 		// Free play and stunt modes go straight to the hangar with no confirm screen.
-		if (Main.instance.activeMission.gameMode == MissionObject.MissionType.FreePlay ||
+		if (Main.instance.activeMission.gameMode == MissionObject.MissionType.FreeFlight ||
 		    Main.instance.activeMission.gameMode == MissionObject.MissionType.StuntMode)
 		{
 			Main.instance.onButtonPress("initHangar");
