@@ -8,8 +8,8 @@ using UnityEngine;
 
 namespace Host {
 	public static class Player {
-		// Frames run after each command, so the screen shows its result.
-		const float settle = 0.1f;
+		// Frames run after each command, so the screen shows its result (pages and panels slide in).
+		const float settle = 0.5f;
 
 		// Builds the scene (preloader or tools) and runs it until the game has finished loading.
 		public static void start(string scene) {
@@ -125,9 +125,39 @@ namespace Host {
 			return signal != null && !string.IsNullOrEmpty(signal.ID) ? signal.ID : b.name;
 		}
 
-		public static tk2dButton findButton(string name) {
+		// Inside the UI camera's view (everything counts as seen when there is no UI camera).
+		static bool onScreen(Component c) {
+			tk2dCamera ui = UnityEngine.Object.FindObjectOfType<tk2dCamera>();
+			if(ui == null) return true;
+			Vector3 v = ui.ScreenCamera.WorldToViewportPoint(c.transform.position);
+			return v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+		}
+
+		static List<tk2dButton> buttons() {
+			List<tk2dButton> list = new List<tk2dButton>();
 			foreach(tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) {
-				if(b.isActiveAndEnabled && buttonName(b) == name) return b;
+				if(b.isActiveAndEnabled && onScreen(b)) list.Add(b);
+			}
+			return list;
+		}
+
+		// Buttons by name; a name that stands more than once is told apart as NAME#2, NAME#3...
+		static List<KeyValuePair<string, tk2dButton>> named() {
+			List<KeyValuePair<string, tk2dButton>> list = new List<KeyValuePair<string, tk2dButton>>();
+			Dictionary<string, int> seen = new Dictionary<string, int>();
+			foreach(tk2dButton b in buttons()) {
+				string name = buttonName(b);
+				int count;
+				seen.TryGetValue(name, out count);
+				seen[name] = ++count;
+				list.Add(new KeyValuePair<string, tk2dButton>(count == 1 ? name : name + "#" + count, b));
+			}
+			return list;
+		}
+
+		public static tk2dButton findButton(string name) {
+			foreach(KeyValuePair<string, tk2dButton> pair in named()) {
+				if(pair.Key == name) return pair.Value;
 			}
 			return null;
 		}
@@ -148,17 +178,15 @@ namespace Host {
 			}
 			text.Append("[screen] ").Append(string.Join(", ", screens)).Append('\n');
 			foreach(tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()) {
-				if(t.text.Length > 0 && t.color.a > 0f) text.Append("  ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " / ")).Append('\n');
+				if(t.text.Length > 0 && t.color.a > 0f && onScreen(t)) text.Append("  ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " / ")).Append('\n');
 			}
 			foreach(string drawn in GUI.drawn) text.Append("  gui ").Append(drawn).Append('\n');
-			List<string> buttons = new List<string>();
-			foreach(tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) {
-				if(b.isActiveAndEnabled && !buttons.Contains(buttonName(b))) buttons.Add(buttonName(b));
-			}
+			List<string> names = new List<string>();
+			foreach(KeyValuePair<string, tk2dButton> pair in named()) names.Add(pair.Key);
 			foreach(string drawn in GUI.drawn) {
-				if(drawn.StartsWith("button: ")) buttons.Add(drawn.Substring(8));
+				if(drawn.StartsWith("button: ")) names.Add(drawn.Substring(8));
 			}
-			text.Append("[buttons] ").Append(string.Join(", ", buttons));
+			text.Append("[buttons] ").Append(string.Join(", ", names));
 			return text.ToString();
 		}
 	}

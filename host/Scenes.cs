@@ -9,12 +9,6 @@ namespace Host {
 			Engine.registerScene("tools", tools);
 		}
 
-		static void preloader() {
-		}
-
-		static void game() {
-		}
-
 		static void tools() {
 		}
 	}

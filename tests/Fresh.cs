@@ -7,6 +7,11 @@ namespace Tests {
 		public static string start() {
 			Debug.logEnabled = false;
 			Engine.reset();
+			AVOpenIAB.reset();
+			AVAdMobManager.reset();
+			AVAdColony.reset();
+			AVEveryPlay.reset();
+			GoogleAnalyticsV3.hits.Clear();
 			string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
 			Directory.CreateDirectory(folder);
 			Application.persistentDataPath = folder;

@@ -27,8 +27,6 @@ namespace UnityEngine {
 		public static float frameStep = 0.02f;
 		// Exceptions thrown by game code, logged as Unity logs them and kept for the tests.
 		public static List<string> errors = new List<string>();
-		// Runs after each FixedUpdate: the physics stand-in steps the bodies here.
-		public static Action physicsStep;
 		// Runs at the end of each frame (the host reads the screen here).
 		public static Action frameEnded;
 		public static string loadedScene = "";
@@ -78,6 +76,9 @@ namespace UnityEngine {
 			loadedScene = "";
 			quitRequested = false;
 			Time.reset();
+			PhysicsWorld.reset();
+			Application.openedURLs.Clear();
+			AndroidJavaClass.notifications.Clear();
 			Input.reset();
 			PlayerPrefs.reload();
 		}
@@ -182,7 +183,7 @@ namespace UnityEngine {
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.inFixedStep = true;
 				callAll("FixedUpdate");
-				if(physicsStep != null) guard(physicsStep);
+				PhysicsWorld.step(Time.fixedDeltaTime);
 				resumeCoroutines(typeof(WaitForFixedUpdate));
 				Time.inFixedStep = false;
 			}
@@ -293,14 +294,6 @@ namespace UnityEngine {
 			} catch(TargetInvocationException e) {
 				Debug.LogException(e.InnerException);
 				return null;
-			}
-		}
-
-		static void guard(Action action) {
-			try {
-				action();
-			} catch(Exception e) {
-				Debug.LogException(e);
 			}
 		}
 

@@ -6,8 +6,8 @@ namespace UnityEngine {
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Rigidbody : Component {
-		public Vector3 velocity;
-		public Vector3 angularVelocity;
+		Vector3 linear;
+		Vector3 angular;
 		public bool isKinematic;
 		public bool useGravity = true;
 		public float mass = 1f;
@@ -15,6 +15,18 @@ namespace UnityEngine {
 		public float angularDrag = 0.05f;
 		public Vector3 centerOfMass;
 		internal bool sleeping;
+
+		// Setting a velocity wakes the body, as in Unity.
+		public Vector3 velocity {
+			get { return linear; }
+			set { linear = value; sleeping = false; }
+		}
+
+		// In radians per second.
+		public Vector3 angularVelocity {
+			get { return angular; }
+			set { angular = value; sleeping = false; }
+		}
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
@@ -31,9 +43,9 @@ namespace UnityEngine {
 		}
 
 		public void Sleep() {
+			linear = Vector3.zero;
+			angular = Vector3.zero;
 			sleeping = true;
-			velocity = Vector3.zero;
-			angularVelocity = Vector3.zero;
 		}
 
 		public void WakeUp() { sleeping = false; }
@@ -101,8 +113,6 @@ namespace UnityEngine {
 	public static class Physics {
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = -5;
-		// Set by the physics stand-in: casts a ray against the colliders.
-		public static System.Func<Vector3, Vector3, float, int, RaycastHit?> caster;
 
 		public static bool Raycast(Vector3 origin, Vector3 direction) {
 			RaycastHit hit;
@@ -128,7 +138,7 @@ namespace UnityEngine {
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) {
-			RaycastHit? hit = caster == null ? null : caster(origin, direction, maxDistance, layerMask);
+			RaycastHit? hit = PhysicsWorld.raycast(origin, direction, maxDistance, layerMask);
 			hitInfo = hit ?? default(RaycastHit);
 			return hit.HasValue;
 		}

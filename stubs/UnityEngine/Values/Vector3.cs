@@ -10,6 +10,11 @@ namespace UnityEngine {
 		public float y;
 		public float z;
 
+		public float this[int index] {
+			get { return index == 0 ? x : index == 1 ? y : z; }
+			set { if(index == 0) x = value; else if(index == 1) y = value; else z = value; }
+		}
+
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
