@@ -228,7 +228,7 @@ namespace Host {
 			label("coinTabText", coinTab.transform, "Not enough coins. Get more gold!", 0f, 2.4f);
 			for(int i = 0; i < 4; i++) {
 				GameObject buy = signal("coinPurchase" + i, coinTab.transform, goldTitles[i], -4.5f + 3f * i, 0f);
-				Build.set(h, "goldPrice" + (i + 1), label("goldPrice" + (i + 1), buy.transform, "Buy", 0f, -0.5f));
+				Build.set(h, "goldPrice" + (i + 1), label("goldPrice" + (i + 1), buy.transform, "Buy Now!", 0f, -0.5f));
 			}
 			message("closeCoinTab", coinTab.transform, h, "closeCoinTab", "Close", 5.8f, 2.6f);
 			GameObject infoTab = panel("infoTab", t, false);
@@ -496,7 +496,7 @@ namespace Host {
 			string n = (i + 1).ToString();
 			Build.set(shop, kind + "Title" + n, label(kind + "Title" + n, button.transform, title, 0f, 0.8f));
 			Build.set(shop, kind + "Desc" + n, label(kind + "Desc" + n, button.transform, desc, 0f, 0.3f));
-			Build.set(shop, kind + "Price" + n, label(kind + "Price" + n, button.transform, "Buy", 0f, -0.5f));
+			Build.set(shop, kind + "Price" + n, label(kind + "Price" + n, button.transform, "Buy Now!", 0f, -0.5f));
 		}
 
 		// Kept active so its Awake and Start apply the saved settings at the start.
@@ -522,7 +522,7 @@ namespace Host {
 				string n = (i + 1).ToString();
 				Build.set(offer, "title" + n, label("title" + n, buttons[i].transform, titles[i], 0f, 0.8f));
 				Build.set(offer, "desc" + n, label("desc" + n, buttons[i].transform, descs[i], 0f, 0.3f));
-				Build.set(offer, "price" + n, label("price" + n, buttons[i].transform, "Buy", 0f, -0.5f));
+				Build.set(offer, "price" + n, label("price" + n, buttons[i].transform, "Buy Now!", 0f, -0.5f));
 			}
 			Build.set(offer, "purchaseButton", buttons);
 			Build.set(offer, "videoButton", signal("purchaseOffer3", t, "Watch a video for 1500 coins", 0f, -2f));

@@ -1,5 +1,6 @@
 // Each test starts from a cleared engine with its own empty data folder.
 using System.IO;
+using Host;
 using UnityEngine;
 
 namespace Tests {
@@ -17,6 +18,35 @@ namespace Tests {
 			Application.persistentDataPath = folder;
 			Application.dataPath = Path.Combine(folder, "Assets");
 			return folder;
+		}
+
+		// The game started as the host starts it, over saved values given as "key=number" pairs.
+		public static void game(params string[] saved) {
+			start();
+			foreach(string pair in saved) {
+				string[] kv = pair.Split('=');
+				PlayerPrefs.SetInt(kv[0], int.Parse(kv[1]));
+			}
+			PlayerPrefs.Save();
+			Player.start("preloader");
+		}
+
+		// Host commands, one a line; each must go through.
+		public static void play(string commands) {
+			foreach(string line in commands.Split('\n')) {
+				string reply = Player.command(line);
+				if(reply.Length > 0) throw new System.InvalidOperationException(line + ": " + reply);
+			}
+		}
+
+		// The active screens: the first line of the host's screen.
+		public static string screens() {
+			string screen = Player.screen();
+			return screen.Substring(0, screen.IndexOf('\n'));
+		}
+
+		public static T field<T>(object target, string name) {
+			return (T)Build.get(target, name);
 		}
 	}
 }

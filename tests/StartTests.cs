@@ -4,11 +4,6 @@ using Xunit;
 
 namespace Tests {
 	public class StartTests {
-		static string screens() {
-			string screen = Player.screen();
-			return screen.Substring(0, screen.IndexOf('\n'));
-		}
-
 		[Fact]
 		public void theStartReachesTheMainMenuWithTheSavedCoinsAndStars() {
 			Fresh.start();
@@ -21,8 +16,8 @@ namespace Tests {
 			Player.start("preloader");
 
 			Assert.Equal("game", Application.loadedLevelName);
-			Assert.Contains("mainMenu", screens());
-			Assert.Contains("topBar", screens());
+			Assert.Contains("mainMenu", Fresh.screens());
+			Assert.Contains("topBar", Fresh.screens());
 			UIManager ui = Main.instance._UIManager;
 			Assert.Equal("2500", ((tk2dTextMesh)Build.get(ui, "coinText")).text);
 			Assert.Equal("2", ((tk2dTextMesh)Build.get(ui, "starText")).text);
@@ -37,8 +32,8 @@ namespace Tests {
 
 			Assert.Equal("", Player.command("press missionButton"));
 
-			Assert.Contains("premission", screens());
-			Assert.DoesNotContain("missionMenu", screens());
+			Assert.Contains("premission", Fresh.screens());
+			Assert.DoesNotContain("missionMenu", Fresh.screens());
 			Assert.Equal(0, Main.instance.gameHandler.activeMission.missionID);
 			Assert.False(GameData.firstTry);
 			Assert.Equal(1, PlayerPrefs.GetInt("firstTry"));
@@ -53,10 +48,10 @@ namespace Tests {
 			Player.start("preloader");
 
 			Player.command("press missionButton");
-			Assert.Contains("missionMenu", screens());
+			Assert.Contains("missionMenu", Fresh.screens());
 			Player.command("key escape");
-			Assert.Contains("mainMenu", screens());
-			Assert.DoesNotContain("missionMenu", screens());
+			Assert.Contains("mainMenu", Fresh.screens());
+			Assert.DoesNotContain("missionMenu", Fresh.screens());
 		}
 	}
 }

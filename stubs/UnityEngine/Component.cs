@@ -64,7 +64,8 @@ namespace UnityEngine {
 				if(isEnabled == value) return;
 				isEnabled = value;
 				if(ownerObject != null && ownerObject.activeInHierarchy && awakened) {
-					Engine.callMessage(this, value ? "OnEnable" : "OnDisable", null, false);
+					if(value) Engine.enable(this);
+					else Engine.callMessage(this, "OnDisable", null, false);
 				}
 			}
 		}

@@ -11,6 +11,8 @@ namespace UnityEngine {
 		static List<GameObject> objects = new List<GameObject>();
 		static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
+		// Behaviours waiting for Start, in the order they became active.
+		static List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<Invocation> invocations = new List<Invocation>();
 		static List<Object> pendingDestroys = new List<Object>();
@@ -63,6 +65,7 @@ namespace UnityEngine {
 			objects.Clear();
 			behaviours.Clear();
 			started.Clear();
+			startQueue.Clear();
 			coroutines.Clear();
 			invocations.Clear();
 			pendingDestroys.Clear();
@@ -170,14 +173,22 @@ namespace UnityEngine {
 				c.awakened = true;
 				callMessage(c, "Awake", null, false);
 			}
-			if(c is Behaviour && ((Behaviour)c).isEnabled && c.gameObject.activeInHierarchy && !c.destroyed) callMessage(c, "OnEnable", null, false);
+			if(c is Behaviour && ((Behaviour)c).isEnabled && c.gameObject.activeInHierarchy && !c.destroyed) enable((Behaviour)c);
+		}
+
+		// OnEnable; a behaviour not started yet waits for Start in the order the behaviours were last enabled.
+		internal static void enable(Behaviour b) {
+			if(b is MonoBehaviour && !started.Contains((MonoBehaviour)b)) {
+				startQueue.Remove((MonoBehaviour)b);
+				startQueue.Add((MonoBehaviour)b);
+			}
+			callMessage(b, "OnEnable", null, false);
 		}
 
 		// One frame in Unity's order.
 		public static void frame() {
 			Time.beginFrame(frameStep);
 			Input.beginFrame();
-			runStarts();
 			fixedAccumulator += Time.deltaTime;
 			while(fixedAccumulator >= Time.fixedDeltaTime - 1e-6) {
 				fixedAccumulator -= Time.fixedDeltaTime;
@@ -230,22 +241,22 @@ namespace UnityEngine {
 		}
 
 		static void runStarts() {
-			foreach(MonoBehaviour b in behaviours.ToArray()) {
-				if(!started.Contains(b) && b.isEnabled && b.awakened && !b.destroyed && b.gameObject.activeInHierarchy) {
+			foreach(MonoBehaviour b in startQueue.ToArray()) {
+				if(b.destroyed || started.Contains(b)) {
+					startQueue.Remove(b);
+				} else if(b.isEnabled && b.gameObject.activeInHierarchy) {
+					startQueue.Remove(b);
 					started.Add(b);
 					callMessage(b, "Start", null, false);
 				}
 			}
 		}
 
+		// Start comes first for the behaviours enabled since the last phase.
 		static void callAll(string message) {
+			runStarts();
 			foreach(MonoBehaviour b in behaviours.ToArray()) {
-				if(b.destroyed || !b.isEnabled || !b.awakened || !b.gameObject.activeInHierarchy) continue;
-				if(!started.Contains(b)) {
-					started.Add(b);
-					callMessage(b, "Start", null, false);
-					if(b.destroyed || !b.isEnabled || !b.gameObject.activeInHierarchy) continue;
-				}
+				if(b.destroyed || !b.isEnabled || !started.Contains(b) || !b.gameObject.activeInHierarchy) continue;
 				callMessage(b, message, null, false);
 			}
 		}
