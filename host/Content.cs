@@ -348,7 +348,7 @@ namespace Host {
 			h.racingAircrafts = new ShopItemAircraft[] { trainer, racer, fighter };
 			h.formationAircrafts = new ShopItemAircraft[] { trainer, racer, fighter, jetFighter };
 			h.jetAircrafts = new ShopItemAircraft[] { jetFighter };
-			h.homingWeapon = new ShopItemWeapon[] { homingItem };
+			h.homingWeapon = new ShopItemWeapon[] { axeItem, homingItem };
 			h.weaponBomb = new ShopItemWeapon[] { bombItem };
 			h.weaponDogFight = new ShopItemWeapon[] { gunItem, axeItem };
 			h.weaponsWater = new ShopItemWeapon[] { waterItem };
@@ -736,7 +736,7 @@ namespace Host {
 			tanker.refuelTarget = Build.obj("refuelTarget", tanker.fuelProbe).transform;
 			tanker.fuelTimerMax = 3f;
 
-			SurviveMission ambush = mission<SurviveMission>(9, "Ambush", "Reach the safe zone, then hold out until help arrives.", Mode.Survive, Set.Dogfight, Arms.DogFight, 59);
+			SurviveMission ambush = mission<SurviveMission>(9, "Ambush", "Reach the safe zone, then hold out until help arrives.", Mode.Survive, Set.Dogfight, Arms.Homing, 59);
 			airStart(ambush, new Vector3(-12000f, 1800f, -2000f), 90f);
 			ambush.showHealth = true;
 			ambush.isSpecial = true;
