@@ -8,8 +8,5 @@ namespace Host {
 			Engine.registerScene("game", game);
 			Engine.registerScene("tools", tools);
 		}
-
-		static void tools() {
-		}
 	}
 }
