@@ -79,6 +79,7 @@ namespace UnityEngine {
 			loadedScene = "";
 			quitRequested = false;
 			Time.reset();
+			Random.seed = Random.InitialSeed();
 			PhysicsWorld.reset();
 			Application.openedURLs.Clear();
 			AndroidJavaClass.notifications.Clear();

@@ -6,7 +6,7 @@ namespace UnityEngine {
 		static int currentSeed = InitialSeed();
 		static System.Random generator = new System.Random(currentSeed);
 
-		static int InitialSeed() {
+		internal static int InitialSeed() {
 			int s;
 			string text = Environment.GetEnvironmentVariable("GAME_RANDOM_SEED");
 			return text != null && int.TryParse(text.Trim(), out s) ? s : 1;
