@@ -88,7 +88,11 @@ namespace Host {
 			Build.add<ExplodeObjectTrigger>(blimp.gameObject);
 			main.blimps = new CubePickUp[] { blimp };
 
-			LockObject lockMarker = Build.blanks(Build.prefab<LockObject>("LockObject"));
+			LockObject lockMarker = Build.prefab<LockObject>("LockObject");
+			lockMarker.display = Build.obj("display", lockMarker.transform);
+			lockMarker.Distance = Build.text("Distance", lockMarker.display.transform, "");
+			lockMarker.Name = Build.text("Name", lockMarker.display.transform, "");
+			lockMarker.Icon = Build.node<tk2dSprite>("Icon", lockMarker.display.transform);
 			main.lockObject = lockMarker;
 			RadarObject blip = Build.prefab<RadarObject>("RadarObject");
 			blip.icon = Build.node<tk2dSprite>("icon", blip.transform);
