@@ -20,14 +20,7 @@ namespace Host {
 
 		static void game() {
 			if(loaderTemplate == null) Engine.build(buildPrefabs);
-			MainLoader loader = Build.node<MainLoader>("MainLoader", null);
-			loader.AudioManagerPrefab = loaderTemplate.AudioManagerPrefab;
-			loader.UImanagerPrefab = loaderTemplate.UImanagerPrefab;
-			loader.GameHandlerPrefab = loaderTemplate.GameHandlerPrefab;
-			loader.MainCameraPrefab = loaderTemplate.MainCameraPrefab;
-			loader.HangarPrefab = loaderTemplate.HangarPrefab;
-			loader.MainPrefab = loaderTemplate.MainPrefab;
-			Build.set(loader, "activationList", new GameObject[0]);
+			Object.Instantiate(loaderTemplate).name = "MainLoader";
 		}
 
 		static void buildPrefabs() {
@@ -39,6 +32,7 @@ namespace Host {
 			loaderTemplate.MainCameraPrefab = gameCamera();
 			loaderTemplate.HangarPrefab = content.hangar;
 			loaderTemplate.MainPrefab = main(content);
+			Build.set(loaderTemplate, "activationList", new GameObject[0]);
 		}
 
 		static AudioManager audioManager() {
