@@ -71,6 +71,7 @@ namespace Host {
 			player.netView = Build.add<NetworkView>(player.gameObject);
 			player.netView.observed = player;
 			Build.set(server, "playerViaNet", player);
+			Build.set(server, "announceAddress", "127.0.0.1");
 			main.activeMission = content.missions != null && content.missions.Length > 0 ? content.missions[0] : null;
 
 			GameObject gem = withMesh<GemPickup>("Gem").gameObject;

@@ -22,6 +22,8 @@ public class ServerManager : MonoBehaviour {
 
 	[SerializeField]
 	PlayerViaNet playerViaNet;
+	[SerializeField]
+	string announceAddress = "255.255.255.255";
 
 	PlayerViaNet activePlayerNet;
 
@@ -82,9 +84,8 @@ public class ServerManager : MonoBehaviour {
 			// For example, with a base port of 21247 the broadcast goes out from 21248 and members
 			// listen on 21249.
 			sender = new UdpClient(connectionPort + 2, AddressFamily.InterNetwork);
-			groupEP = new IPEndPoint(IPAddress.Broadcast, connectionPort + 1);
+			groupEP = new IPEndPoint(IPAddress.Parse(announceAddress), connectionPort + 1);
 		}
-		sender.Connect(groupEP);
 		if(receiver != null) {
 			receiver.Close();
 			receiver = null;
@@ -103,7 +104,7 @@ public class ServerManager : MonoBehaviour {
 				createGame();
 			}
 			else {
-				sender.Send(Encoding.ASCII.GetBytes(message), message.Length);
+				sender.Send(Encoding.ASCII.GetBytes(message), message.Length, groupEP);
 			}
 			Debug.Log("send message " + message);
 		}
@@ -118,7 +119,7 @@ public class ServerManager : MonoBehaviour {
 			}
 
 			receiver = new UdpClient(connectionPort + 1);
-			receiver.BeginReceive(new System.AsyncCallback(ReceiveData), null);
+			receiver.BeginReceive(new System.AsyncCallback(ReceiveData), receiver);
 
 		}
 		catch(SocketException e){
@@ -133,6 +134,7 @@ public class ServerManager : MonoBehaviour {
 	/// </summary>
 	private void ReceiveData(System.IAsyncResult result)
 	{
+		if(result.AsyncState != receiver) return;
 		print("receive data");
 		IPEndPoint ip = new IPEndPoint(IPAddress.Any, connectionPort + 1);
 		// A member that became host in the meantime drops the listener without reading.
@@ -144,7 +146,7 @@ public class ServerManager : MonoBehaviour {
 		Debug.Log("IP received " + receiver);
 		byte[] bytes;
 		if(receiver != null)
-			bytes = receiver.EndReceive(result, ref ip);  
+			try { bytes = receiver.EndReceive(result, ref ip); } catch(System.Exception) { return; }
 		else 
 			return;
 

@@ -81,6 +81,7 @@ namespace UnityEngine {
 			Time.reset();
 			Random.seed = Random.InitialSeed();
 			PhysicsWorld.reset();
+			Network.reset();
 			Application.openedURLs.Clear();
 			AndroidJavaClass.notifications.Clear();
 			Input.reset();
@@ -199,6 +200,7 @@ namespace UnityEngine {
 				resumeCoroutines(typeof(WaitForFixedUpdate));
 				Time.inFixedStep = false;
 			}
+			Network.update();
 			runInvocations();
 			callAll("Update");
 			resumeCoroutines(null);
