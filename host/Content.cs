@@ -113,11 +113,13 @@ namespace Host {
 			Build.add<ParticleSystem>(explosion);
 			spark = Build.prefab("Spark");
 			Build.add<ParticleSystem>(spark);
+			Build.add<DestroyTimer>(spark).timer = 1f;
 			cloud = art("Cloud", Engine.prefabs, Vector3.zero);
 			pickUp = Build.prefab<CubePickUp>("CoinCube");
 			Build.add<MeshFilter>(pickUp.gameObject).sharedMesh = new Mesh();
 			Build.add<MeshRenderer>(pickUp.gameObject);
-			Build.add<ExplodeObjectTrigger>(pickUp.gameObject);
+			// The pieces fly when the collected cube goes.
+			Build.add<ExplodeObjectTrigger>(pickUp.gameObject).delay = 0.1f;
 			box(pickUp.gameObject, Vector3.one * 60f, true);
 			pickUp.reward = 25;
 			bullet = makeBullet("Bullet", 1500f, 15, false, 4f);
@@ -239,6 +241,12 @@ namespace Host {
 				Build.add<Propeller>(art("propeller" + i, a.subModel, new Vector3(x, 0f, size * (props == 1 ? 0.5f : 0.2f)))).plane = a;
 			}
 			if(jet) Build.add<JetFlame>(art("jetFlame", a.subModel, new Vector3(0f, 0f, -size * 0.5f))).plane = a;
+			for(int side = -1; side <= 1; side += 2) {
+				TrailHandler trail = Build.node<TrailHandler>("wingTrail", a.model);
+				trail.transform.localPosition = new Vector3(side * size * 0.45f, 0f, 0f);
+				Build.add<TrailRenderer>(trail.gameObject);
+				trail.aircraft = a;
+			}
 			return a;
 		}
 
@@ -371,7 +379,17 @@ namespace Host {
 			area.missionTypeList = jobs;
 			area.spawnPoint = Build.obj("spawnPoint", strip.transform, new Vector3(0f, 0.5f, -500f)).transform;
 			spawns[id] = area.spawnPoint;
+			cloudBank(map, at + new Vector3(0f, 1500f, 0f), 800f, 8);
+			if(!onWater) for(int i = 0; i < 3; i++) Build.add<Billboard>(art("palm", map, at + new Vector3(60f + 25f * i, top, -450f + 40f * i))).range = 1000f;
 			return area;
+		}
+
+		static void cloudBank(Transform map, Vector3 at, float range, int count) {
+			CloudSpawner bank = Build.add<CloudSpawner>(Build.obj("cloudBank", map, at));
+			bank.range = range;
+			bank.numCloud = count;
+			bank.minSize = 40f;
+			bank.maxSize = 120f;
 		}
 
 		static AreaData area(Transform map, string name, Vector3 at, float radius, string[] items, params AreaData[] subAreas) {
@@ -404,7 +422,10 @@ namespace Host {
 		GameHandler buildWorld() {
 			GameHandler g = Build.prefab<GameHandler>("GameHandler");
 			Transform map = g.map = Build.obj("map", g.transform).transform;
-			solid("sea", map, new Vector3(0f, -10f, 0f), new Vector3(60000f, 20f, 60000f), "Water", waterLayer);
+			ScrollTexture waves = Build.add<ScrollTexture>(solid("sea", map, new Vector3(0f, -10f, 0f), new Vector3(60000f, 20f, 60000f), "Water", waterLayer));
+			waves.mat = waves.renderer.material;
+			waves.speedX = 0.01f;
+			waves.speedY = 0.02f;
 			airport(map, "A", "Harbor Field", new Vector3(0f, 0f, -6000f), false, Job.Delivery, Job.Transport);
 			airport(map, "B", "Palm Strip", new Vector3(8000f, 0f, 4000f), false, Job.Transport, Job.Emergency, Job.None);
 			airport(map, "C", "Summit Base", new Vector3(-9000f, 0f, 7000f), false, Job.Delivery, Job.Emergency);
@@ -463,17 +484,22 @@ namespace Host {
 			clouds.boxSize = new Vector3(36000f, 2000f, 36000f);
 			clouds.numCloud = 40;
 			Vector3[] banks = { new Vector3(6000f, 2500f, -3000f), new Vector3(-6000f, 3000f, 6000f) };
-			foreach(Vector3 at in banks) {
-				CloudSpawner bank = Build.add<CloudSpawner>(Build.obj("cloudBank", map, at));
-				bank.range = 1200f;
-				bank.numCloud = 10;
-				bank.minSize = 40f;
-				bank.maxSize = 120f;
-			}
+			foreach(Vector3 at in banks) cloudBank(map, at, 1200f, 10);
 			GameObject birds = Build.obj("birds", map, new Vector3(0f, 1000f, 0f));
 			Build.add<ParticleSystem>(birds);
 			Build.add<BirdHandler>(birds);
-			List<GameObject> decor = new List<GameObject> { birds };
+			DynamicAudio wind = Build.add<DynamicAudio>(Build.obj("wind", map));
+			AudioSource windAudio = Build.add<AudioSource>(wind.gameObject);
+			windAudio.clip = clip("wind");
+			windAudio.loop = true;
+			Build.set(wind, "audio", windAudio);
+			wind.minHeight = 0f;
+			wind.maxHeight = 400f;
+			wind.limitHeight = 800f;
+			wind.distanceMin = 20f;
+			wind.distanceMax = 220f;
+			wind.addedPitch = 1f;
+			List<GameObject> decor = new List<GameObject> { birds, wind.gameObject };
 			foreach(Vector3 at in new Vector3[] { new Vector3(8500f, 5f, 4600f), new Vector3(-8500f, 5f, 7600f) }) {
 				Windmill mill = Build.add<Windmill>(art("windmill", map, at));
 				mill.renderer = mill.GetComponent<MeshRenderer>();
@@ -499,7 +525,7 @@ namespace Host {
 			cubes.spawnArea = new Vector3(30000f, 0f, 30000f);
 			foreach(Vector3 at in new Vector3[] { new Vector3(2000f, 800f, -3000f), new Vector3(-4000f, 1200f, 5000f) }) {
 				GameObject cube = art("coinCube", cubes.transform, at);
-				Build.add<ExplodeObjectTrigger>(cube);
+				Build.add<ExplodeObjectTrigger>(cube).delay = 0.1f;
 				box(cube, Vector3.one * 60f, true);
 				Build.add<CubePickUp>(cube).reward = 25;
 			}

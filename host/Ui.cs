@@ -158,6 +158,7 @@ namespace Host {
 
 			GameObject radar = at(Build.obj("radar", t), -5.4f, 2.2f);
 			sprite("radarDisc", radar.transform, 0f, 0f);
+			Build.set(Build.add<SpriteRotate>(sprite("radarSweep", radar.transform, 0f, 0f).gameObject), "speed", -90f);
 			gc.radarAnchor = Build.obj("radarAnchor", radar.transform).transform;
 			signal("toggleRadarZoom", radar.transform, "Zoom", 0.8f, -0.7f);
 
@@ -291,6 +292,16 @@ namespace Host {
 			p.missionText = label("missionText", t, "", 0f, 2f);
 			GameObject play = signal("playMission", t, "Hold your phone tilted, then tap to fly", 0f, -1.5f);
 			p.buttonSprite = play.GetComponent<tk2dSprite>();
+			ScalePulsate pulse = Build.add<ScalePulsate>(play);
+			Build.set(pulse, "value", 0.1f);
+			Build.set(pulse, "speed", 0.4f);
+			// A tip that shows for a while and fades when the help button is tapped; it stays active, hidden,
+			// as a button's message reaches no inactive object.
+			TextFade tip = Build.add<TextFade>(label("tipText", t, "Tilt the phone to steer, slide the throttle up to take off", 0f, 0f).gameObject);
+			tip.text = tip.GetComponent<tk2dTextMesh>();
+			tip.text.color = Color.clear;
+			Build.set(tip, "deactivateOnEnd", false);
+			message("help", t, tip, "init", "?", 5.8f, 3.2f);
 			ConnectScreen connect = screen<ConnectScreen>("connectScreen", t);
 			label("connectTitle", connect.transform, "Fly with friends on the same Wi-Fi", 0f, 1f);
 			tk2dUITextInput input = Build.node<tk2dUITextInput>("nameInput", connect.transform);
@@ -566,7 +577,9 @@ namespace Host {
 			recordHandler r = screen<recordHandler>("recordUI", root);
 			Transform t = r.transform;
 			Build.set(r, "recordButton", signal("recordHandler", t, "Rec", 2f, 3.2f));
-			Build.set(r, "blipSprite", sprite("recordingBlip", t, 2.5f, 3.2f));
+			tk2dSprite blip = sprite("recordingBlip", t, 2.5f, 3.2f);
+			Build.set(Build.add<SpriteBlink>(blip.gameObject), "sprite", blip);
+			Build.set(r, "blipSprite", blip);
 			GameObject share = Build.obj("sharePanel", t);
 			label("shareText", share.transform, "Share your flight video?", 0f, 1f);
 			message("uploadVideo", share.transform, r, "uploadVideo", "Upload", -2.5f, 0f);

@@ -19,11 +19,13 @@ public class TextFade : TextAnimBase {
 
 	/// <summary>
 	/// Calling init reactivates the object and restarts the wait and the fade from the text's
-	/// current colour.
+	/// current colour at initAlpha.
 	/// </summary>
 	public override void init() {
 		gameObject.SetActive(true);
 		currentColor = text.color;
+		currentColor.a = initAlpha;
+		text.color = currentColor;
 		waitTimer = waitDuration;
 		fadeTimer = fadeDuration;
 		base.init();
@@ -40,9 +42,8 @@ public class TextFade : TextAnimBase {
 				}
 			} else {
 				fadeTimer -= Time.deltaTime;
-				// Alpha falls from 1 to 0 over fadeDuration and ignores initAlpha; it can dip
-				// slightly below 0 on the last frame.
-				currentColor.a = fadeTimer / fadeDuration;
+				// Alpha falls from initAlpha to endAlpha over fadeDuration.
+				currentColor.a = Mathf.Lerp(endAlpha, initAlpha, fadeTimer / fadeDuration);
 				text.color = currentColor;
 			}
 		}
