@@ -670,7 +670,7 @@ namespace Host {
 		void buildJobs() {
 			jobMission = Build.prefab<LandingMission>("JobMission");
 			jobMission.missionName = "Job";
-			jobMission.missionDesc = "";
+			jobMission.missionDesc = "Fly passengers to another island";
 			jobMission.gameMode = Mode.Landing;
 			jobMission.customAircrafts = new ShopItemAircraft[0];
 			jobMission.LandingAreaID = "";
@@ -702,11 +702,12 @@ namespace Host {
 			((NormalCheckpoint)first.checkpoints[1]).savePosition = true;
 			gem(first, new Vector3(5000f, 900f, 0f));
 
-			LandingMultipleMission hopper = mission<LandingMultipleMission>(2, "Island Hopper", "Take passengers around the islands.", Mode.Landing, Set.PassengerSmall, Arms.None, 52);
+			// The two nearest airports: out to the water runway and back.
+			LandingMultipleMission hopper = mission<LandingMultipleMission>(2, "Island Hopper", "Take passengers to Lagoon Dock and bring others back.", Mode.Landing, Set.PassengerSmall, Arms.None, 52);
 			groundStart(hopper, "A");
-			hopper.destinationID = new string[] { "B", "E", "C" };
-			hopper.announcements = new string[] { "Passengers for Palm Strip", "", "Last stop: Summit Base" };
-			hopper.waitTime = new float[] { 2f, 3f, 2f };
+			hopper.destinationID = new string[] { "E", "A" };
+			hopper.announcements = new string[] { "Passengers for Lagoon Dock", "Last stop: Harbor Field" };
+			hopper.waitTime = new float[] { 2f, 3f };
 			hopper.isSpecial = true;
 
 			RaceMission rings = race<RaceGuide>(3, "Ring Race", "Fly through every ring before the others.", new Vector3(0f, 800f, -9000f), 700f, 40f, false,

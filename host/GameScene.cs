@@ -19,6 +19,8 @@ namespace Host {
 		}
 
 		static void game() {
+			// The project's collision matrix: the player's aircraft and its skydiver pass through each other.
+			Physics.IgnoreLayerCollision(11, 11);
 			if(loaderTemplate == null) Engine.build(buildPrefabs);
 			Object.Instantiate(loaderTemplate).name = "MainLoader";
 		}
@@ -75,11 +77,15 @@ namespace Host {
 			main.activeMission = content.missions != null && content.missions.Length > 0 ? content.missions[0] : null;
 
 			GameObject gem = withMesh<GemPickup>("Gem").gameObject;
-			Build.add<BoxCollider>(gem).isTrigger = true;
+			BoxCollider gemBox = Build.add<BoxCollider>(gem);
+			gemBox.isTrigger = true;
+			gemBox.size = Vector3.one * 40f;
 			main.gemObject = gem;
 
 			CubePickUp blimp = withMesh<CubePickUp>("Blimp");
-			Build.add<BoxCollider>(blimp.gameObject).isTrigger = true;
+			BoxCollider blimpBox = Build.add<BoxCollider>(blimp.gameObject);
+			blimpBox.isTrigger = true;
+			blimpBox.size = new Vector3(40f, 40f, 120f);
 			Build.add<ExplodeObjectTrigger>(blimp.gameObject);
 			main.blimps = new CubePickUp[] { blimp };
 

@@ -19,6 +19,7 @@ public class AirplaneControl : AircraftControl {
         // The autopilot must be off while the player flies, or both scripts would move the same
         // transform.
         GetComponent<AutoAircraftControl>().enabled = false;
+        rigidbody.isKinematic = false;
         aircraft.enabled = true;
         enabled = true;
         // reactivate original camera control

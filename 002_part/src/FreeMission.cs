@@ -76,6 +76,9 @@ public class FreeMission : MissionObject {
   public override void MissionStarted() {
     if(gameMode == MissionType.FreeFlight) {
       reinitFreeMission();
+      Main.instance.controls.actionButton.ID = "action";
+      Main.instance.controls.actionButtonText.text = "Jump";
+      Main.instance.controls.actionButton.gameObject.SetActive(true);
     }
     base.MissionStarted();
   }
@@ -93,8 +96,12 @@ public class FreeMission : MissionObject {
     Aircraft.activeAircraft.transform.position = Aircraft.activeAircraft.currentLandArea.spawnPoint.position - diff;
     Aircraft.activeAircraft.transform.rotation = Aircraft.activeAircraft.currentLandArea.spawnPoint.rotation;
     Aircraft.activeAircraft.init();
+    Aircraft.activeAircraft.updateGround();
     Aircraft.activeAircraft.forceStop();
     Main.instance.cam.transform.SetParent(Aircraft.activeAircraft.transform);
+    // The flight time so far is kept, as on quit, and keeps counting.
+    GameData.star1[missionID] = -Mathf.FloorToInt(Main.instance.gameHandler.gameTimer);
+    Main.instance.gameHandler.gameStarted = true;
     base.gameResume();
   }
 

@@ -33,14 +33,18 @@ public class LandingMultipleMission : MissionObject {
     current = targets[landingQueue];
     // The wait before the first landing counts comes from waitTime[0].
     idleTimer = waitTime[landingQueue];
-    if(announcements[landingQueue].Length > 0)
-      Main.instance.controls.updateRadioText(announcements[landingQueue], 10);
 
     lockObject = Main.instance.controls.addLockObject(current.spawnPoint, current.areaName);
     radar = Main.instance.controls.addRadarObject(current.spawnPoint, RadarObject.radarIcon.Airport);
     radar.important = true;
 
     base.init();
+  }
+
+  public override void MissionStarted() {
+    base.MissionStarted();
+    if(announcements[landingQueue].Length > 0)
+      Main.instance.controls.updateRadioText(announcements[landingQueue], 10);
   }
 
   public override void gameCompleted() {

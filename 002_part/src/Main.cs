@@ -123,6 +123,7 @@ public class Main : MonoBehaviour {
 		
 		Time.timeScale = 1;
 		SunHandler.dynamicAudio = true;
+		airplaneMode = true;
 		hideAll();
 		AudioManager.manager.stopMusic();
 			

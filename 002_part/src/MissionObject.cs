@@ -191,7 +191,7 @@ public class MissionObject : MonoBehaviour {
         Main.instance.AnalyticsLogEvent("Game", "Level " + missionID + " Star3 earned", string.Empty, 0);
         reward += rewardStar3;
         GameData.star3[missionID] = 1;
-        Main.instance.missionCompleted.setStar(3);
+        Main.instance.missionCompleted.setStar(hasRetry ? 2 : 3);
       }
       Main.instance.AnalyticsLogEvent("Game", "Level " + missionID + " Completed", string.Empty, 0);
       GameData.special[missionID] = isSpecial;
@@ -225,7 +225,7 @@ public class MissionObject : MonoBehaviour {
       Main.instance.controls.addCoin(rewardStar1);
       Main.instance.controls.freeMissionCompleteRewardTxt.text = "$ " + rewardStar1;
       Main.instance.controls.initFreeMissionComplete();
-      Main.instance.activeMission = freeMission;
+      Main.instance.gameHandler.activeMission = freeMission;
       GameData.save();
       freeMission.reinitFreeMission();
       Destroy(gameObject);

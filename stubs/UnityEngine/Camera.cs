@@ -31,11 +31,14 @@ namespace UnityEngine {
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
 
-		// The first enabled camera tagged "MainCamera".
+		static Camera lastMain;
+
+		// The first enabled camera tagged "MainCamera"; the last one found is kept while it still is one.
 		public static Camera main {
 			get {
+				if(lastMain != null && lastMain.isActiveAndEnabled && lastMain.CompareTag("MainCamera")) return lastMain;
 				foreach(Camera c in FindObjectsOfType<Camera>()) {
-					if(c.isEnabled && c.CompareTag("MainCamera")) return c;
+					if(c.isEnabled && c.CompareTag("MainCamera")) return lastMain = c;
 				}
 				return null;
 			}

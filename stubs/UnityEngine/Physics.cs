@@ -113,6 +113,22 @@ namespace UnityEngine {
 	public static class Physics {
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		public const int DefaultRaycastLayers = -5;
+		// The project's layer collision matrix: pairs of layers whose colliders pass through each other.
+		static HashSet<int> ignoredLayers = new HashSet<int>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2) {
+			IgnoreLayerCollision(layer1, layer2, true);
+		}
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) {
+			int key = Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2);
+			if(ignore) ignoredLayers.Add(key);
+			else ignoredLayers.Remove(key);
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) {
+			return ignoredLayers.Contains(Mathf.Min(layer1, layer2) * 32 + Mathf.Max(layer1, layer2));
+		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction) {
 			RaycastHit hit;

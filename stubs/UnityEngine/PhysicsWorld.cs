@@ -1,7 +1,8 @@
 // Stand-in for the engine's physics step: bodies move each fixed step under gravity and drag;
-// overlapping boxes (axis-aligned, from each collider's position and scale) send trigger enter, stay
-// and exit, and collision enter and stay, to both objects (the collider's and its rigidbody's); a
-// moving body is pushed out of a solid box and loses its velocity into it. Rays hit the boxes.
+// overlapping boxes (axis-aligned, from each collider's position and scale) on layers that collide
+// send trigger enter, stay and exit, and collision enter and stay, to both objects (the collider's and
+// its rigidbody's); a moving body is pushed out of a solid box and loses its velocity into it. Rays
+// hit the boxes.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -33,13 +34,20 @@ namespace UnityEngine {
 				if(body != null) bodies.Add(body);
 			}
 			foreach(Rigidbody body in bodies) move(body, dt);
+			// Each collider's body and box, found once a step; a push-out below renews the boxes it moves.
+			Rigidbody[] attached = new Rigidbody[all.Count];
+			Bounds[] boxes = new Bounds[all.Count];
+			for(int i = 0; i < all.Count; i++) {
+				attached[i] = all[i].attachedRigidbody;
+				boxes[i] = all[i].bounds;
+			}
 			HashSet<long> now = new HashSet<long>();
 			for(int i = 0; i < all.Count; i++) {
 				for(int j = i + 1; j < all.Count; j++) {
 					Collider a = all[i], b = all[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if(ra == null && rb == null || ra == rb) continue;
-					Bounds ba = a.bounds, bb = b.bounds;
+					Rigidbody ra = attached[i], rb = attached[j];
+					if(ra == null && rb == null || ra == rb || Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+					Bounds ba = boxes[i], bb = boxes[j];
 					if(!ba.Intersects(bb)) continue;
 					long key = ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID();
 					bool trigger = a.isTrigger || b.isTrigger;
@@ -55,6 +63,9 @@ namespace UnityEngine {
 					Vector3 relative = (ra == null ? Vector3.zero : ra.velocity) - (rb == null ? Vector3.zero : rb.velocity);
 					Vector3 point = contact(ba, bb);
 					Vector3 normal = pushOut(ra, rb, ba, bb);
+					for(int k = 0; k < all.Count; k++) {
+						if(attached[k] != null && (attached[k] == ra || attached[k] == rb)) boxes[k] = all[k].bounds;
+					}
 					string message = entered ? "OnCollisionEnter" : "OnCollisionStay";
 					send(a, b, message, collision(b, a, relative, point, normal));
 					send(b, a, message, collision(a, b, -relative, point, -normal));
