@@ -23,8 +23,18 @@ namespace Host {
 		public CubePickUp pickUp;
 		public GameObject explosion;
 
-		const int waterLayer = 4, landingLayer = 8, playerLayer = 11, enemyLayer = 12;
+		// Layer 9 holds the player's shots; the game puts the computer's shots on 10.
+		const int waterLayer = 4, landingLayer = 8, shotLayer = 9, enemyShotLayer = 10, playerLayer = 11, enemyLayer = 12;
 		const int groundMask = 1 | 1 << waterLayer | 1 << landingLayer;
+
+		// The project's layer collision matrix: shots pass through their own side's aircraft and
+		// each other.
+		public static void layerCollisions() {
+			Physics.IgnoreLayerCollision(shotLayer, playerLayer);
+			Physics.IgnoreLayerCollision(shotLayer, shotLayer);
+			Physics.IgnoreLayerCollision(enemyShotLayer, enemyLayer);
+			Physics.IgnoreLayerCollision(enemyShotLayer, enemyShotLayer);
+		}
 
 		GameObject spark, cloud;
 		Bullet bullet, enemyBullet;
@@ -124,6 +134,7 @@ namespace Host {
 			pickUp.reward = 25;
 			bullet = makeBullet("Bullet", 1500f, 15, false, 4f);
 			enemyBullet = makeBullet("EnemyBullet", 900f, 8, false, 12f);
+			enemyBullet.gameObject.layer = enemyShotLayer;
 		}
 
 		Bullet makeBullet(string name, float velocity, int damage, bool chase, float spread) {
@@ -137,6 +148,7 @@ namespace Host {
 		}
 
 		void projectile(Projectile p, int damage, float life, Vector3 size) {
+			p.gameObject.layer = shotLayer;
 			body(p.gameObject, false, false);
 			box(p.gameObject, size, false);
 			art("display", p.transform, Vector3.zero);
@@ -196,7 +208,7 @@ namespace Host {
 			axe.display = axe.transform.GetChild(0);
 			Bullet homing = makeBullet("HomingBullet", 700f, 20, true, 0f);
 			Bullet flare = makeBullet("Flare", 250f, 2, false, 30f);
-			gunItem = shopWeapon("weapon1", gun("Machine Gun", "Rapid fire with a magazine that recharges while idle.", bullet, 0.1f, 90, 0), 60);
+			gunItem = shopWeapon("weapon1", gun("Machine Gun", "Rapid fire with a magazine that recharges while idle.", bullet, 0.1f, 90, 2), 60);
 			axeItem = shopWeapon("weapon2", gun("Flying Axe", "Spinning axes that home in on the nearest target.", axe, 0.5f, 12, 1), 61);
 			homingItem = shopWeapon("weapon3", gun("Homing Gun", "Locks on up to three targets in front of the plane.", homing, 0.25f, 30, 3), 62);
 			flareItem = shopWeapon("weapon4", gun("Flare Gun", "Lights up the sky for the crowd.", flare, 0.3f, 20, 0), 63);
@@ -660,8 +672,12 @@ namespace Host {
 			m.paths = path(m.transform, 360f, false, course);
 			m.AIPlanes = new EnemyMover[3];
 			for(int i = 0; i < 3; i++) {
-				m.AIPlanes[i] = enemy(m.transform, "racer" + i, start + new Vector3(i == 0 ? -60f : 60f * i, 0f, -40f * (i + 1)), Move.path, true, false);
+				// The others start ahead, one after another; they fly at the paths' speeds only, and
+				// their boxes are triggers, so rings see them and the player can fly past them.
+				m.AIPlanes[i] = enemy(m.transform, "racer" + i, start + new Vector3(40f * i - 40f, 0f, 150f + 200f * i), Move.path, true, false);
 				m.AIPlanes[i].entryPaths = new PathData[] { m.paths[0] };
+				m.AIPlanes[i].baseSpeed = m.AIPlanes[i].randomSpeed = 0f;
+				m.AIPlanes[i].GetComponent<BoxCollider>().isTrigger = true;
 			}
 			m.recommended = racer.itemID;
 			return m;
@@ -711,8 +727,8 @@ namespace Host {
 			hopper.isSpecial = true;
 
 			RaceMission rings = race<RaceGuide>(3, "Ring Race", "Fly through every ring before the others.", new Vector3(0f, 800f, -9000f), 700f, 40f, false,
-				new Vector3(0f, 800f, -8000f), new Vector3(0f, 900f, -5000f), new Vector3(2500f, 1000f, -2500f), new Vector3(5000f, 900f, 0f), new Vector3(7000f, 700f, 2500f));
-			gem(rings, new Vector3(2500f, 1300f, -2500f));
+				new Vector3(0f, 800f, -8000f), new Vector3(0f, 900f, -6000f), new Vector3(1500f, 1000f, -4500f), new Vector3(3000f, 900f, -4000f));
+			gem(rings, new Vector3(1500f, 1300f, -4500f));
 
 			DestroyMission fire = mission<DestroyMission>(4, "Forest Fire", "Put out the fires on Summit island.", Mode.Destroy, Set.Water, Arms.Water, 54);
 			groundStart(fire, "E");
@@ -730,19 +746,36 @@ namespace Host {
 			Build.add<FormationPlayerGoal>(slot).mission = show;
 			show.playerSlot = slot.transform;
 
-			DestroyMission strike = mission<DestroyMission>(6, "Air Strike", "Shoot down the raiders and destroy their radar.", Mode.Destroy, Set.Dogfight, Arms.DogFight, 56);
+			DestroyMission strike = mission<DestroyMission>(6, "Air Strike", "Shoot down the raiders and their cargo plane, and destroy their radar.", Mode.Destroy, Set.Dogfight, Arms.DogFight, 56);
 			groundStart(strike, "D");
 			strike.showHealth = true;
 			strike.isSpecial = true;
 			strike.recommended = fighter.itemID;
-			for(int i = 0; i < 2; i++) {
-				FireTarget raider = target<ParticleFireTarget>(strike.transform, "Raider", new Vector3(11000f + 800f * i, 1800f, -6000f), FireTarget.enemyType.BasicEnemy, 30f, RadarObject.radarIcon.EnemyAircraft);
+			// Two armed raiders, one chasing the player and one roaming, and their unarmed cargo plane
+			// that keeps away from the player.
+			Move[] moves = { Move.chase, Move.random, Move.runAway };
+			for(int i = 0; i < moves.Length; i++) {
+				FireTarget raider = target<ParticleFireTarget>(strike.transform, i < 2 ? "Raider" : "Cargo Plane", new Vector3(11000f + 800f * i, 1800f, -6000f + 500f * (i / 2)), FireTarget.enemyType.BasicEnemy, 30f, RadarObject.radarIcon.EnemyAircraft);
 				body(raider.gameObject, false, true);
-				pilot(raider.gameObject, Move.chase, true).baseSpeed = 70f;
+				EnemyMover pilotAI = pilot(raider.gameObject, moves[i], i < 2);
+				pilotAI.baseSpeed = 70f;
+				pilotAI.fireRate = 0.5f;
 				strike.targets.Add(raider);
 			}
-			strike.targets.Add(target<ParticleFireTarget>(strike.transform, "Radar Station", new Vector3(12500f, 20f, -9000f), FireTarget.enemyType.Building, 40f, RadarObject.radarIcon.pointGrey));
-			strike.targets.Add(target<FireTarget>(strike.transform, "Fuel Depot", new Vector3(11500f, 20f, -9300f), FireTarget.enemyType.Building, 30f, RadarObject.radarIcon.pointGrey));
+			strike.targets.Add(target<ParticleFireTarget>(strike.transform, "Radar Station", new Vector3(12250f, 20f, -8900f), FireTarget.enemyType.Building, 40f, RadarObject.radarIcon.pointGrey));
+			strike.targets.Add(target<FireTarget>(strike.transform, "Fuel Depot", new Vector3(11850f, 20f, -9000f), FireTarget.enemyType.Building, 30f, RadarObject.radarIcon.pointGrey));
+			// Over the raiders' airspace a bandit appears on the player's tail.
+			FireTarget bandit = target<ParticleFireTarget>(strike.transform, "Bandit", new Vector3(11500f, 1500f, -7000f), FireTarget.enemyType.BasicEnemy, 30f, RadarObject.radarIcon.EnemyAircraft);
+			body(bandit.gameObject, false, true);
+			EnemyMover tail = pilot(bandit.gameObject, Move.tail, true);
+			tail.localTailPos = new Vector3(0f, 20f, -250f);
+			tail.fireRate = 1f;
+			bandit.gameObject.SetActive(false);
+			strike.targets.Add(bandit);
+			CheckPointActivate airspace = Build.add<CheckPointActivate>(Build.obj("raidersAirspace", strike.transform, new Vector3(11500f, 1500f, -7000f)));
+			box(airspace.gameObject, new Vector3(3000f, 1000f, 3000f), true);
+			airspace.nextObject = bandit.gameObject;
+			Build.set(airspace, "radioTrigger", "Bandit on your tail!");
 			gem(strike, new Vector3(13000f, 600f, -11000f));
 
 			FollowMission follow = mission<FollowMission>(7, "Shadow", "Catch up with the courier plane.", Mode.Escort, Set.Formation, Arms.None, 57);

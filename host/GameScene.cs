@@ -21,6 +21,7 @@ namespace Host {
 		static void game() {
 			// The project's collision matrix: the player's aircraft and its skydiver pass through each other.
 			Physics.IgnoreLayerCollision(11, 11);
+			Content.layerCollisions();
 			if(loaderTemplate == null) Engine.build(buildPrefabs);
 			Object.Instantiate(loaderTemplate).name = "MainLoader";
 		}

@@ -94,9 +94,9 @@ public class MissionCompleted : MonoBehaviour
 			{
 				display.SetActive(false);
 				rateObject.SetActive(true);
-				rateConfirm.SetActive(true);
+				rateConfirm.SetActive(false);
 				rateEnd.SetActive(false);
-				enjoyConfirm.SetActive(false);
+				enjoyConfirm.SetActive(true);
 			}
 
 			break;
