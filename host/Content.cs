@@ -65,14 +65,14 @@ namespace Host {
 
 		// Shapes.
 
-		static GameObject art(string name, Transform parent, Vector3 at) {
+		internal static GameObject art(string name, Transform parent, Vector3 at) {
 			GameObject go = Build.obj(name, parent, at);
 			Build.add<MeshFilter>(go).sharedMesh = new Mesh();
 			Build.add<MeshRenderer>(go);
 			return go;
 		}
 
-		static BoxCollider box(GameObject go, Vector3 size, bool trigger) {
+		internal static BoxCollider box(GameObject go, Vector3 size, bool trigger) {
 			BoxCollider b = Build.add<BoxCollider>(go);
 			b.size = size;
 			b.isTrigger = trigger;

@@ -60,10 +60,7 @@ namespace Host {
 		}
 
 		static T withMesh<T>(string name) where T : Component {
-			T c = Build.prefab<T>(name);
-			Build.add<MeshFilter>(c.gameObject).sharedMesh = new Mesh();
-			Build.add<MeshRenderer>(c.gameObject);
-			return c;
+			return Build.add<T>(Content.art(name, Engine.prefabs, Vector3.zero));
 		}
 
 		static Main main(Content content) {
@@ -78,15 +75,11 @@ namespace Host {
 			main.activeMission = content.missions != null && content.missions.Length > 0 ? content.missions[0] : null;
 
 			GameObject gem = withMesh<GemPickup>("Gem").gameObject;
-			BoxCollider gemBox = Build.add<BoxCollider>(gem);
-			gemBox.isTrigger = true;
-			gemBox.size = Vector3.one * 40f;
+			Content.box(gem, Vector3.one * 40f, true);
 			main.gemObject = gem;
 
 			CubePickUp blimp = withMesh<CubePickUp>("Blimp");
-			BoxCollider blimpBox = Build.add<BoxCollider>(blimp.gameObject);
-			blimpBox.isTrigger = true;
-			blimpBox.size = new Vector3(40f, 40f, 120f);
+			Content.box(blimp.gameObject, new Vector3(40f, 40f, 120f), true);
 			Build.add<ExplodeObjectTrigger>(blimp.gameObject);
 			main.blimps = new CubePickUp[] { blimp };
 

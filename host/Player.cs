@@ -126,17 +126,17 @@ namespace Host {
 		}
 
 		// Inside the UI camera's view (everything counts as seen when there is no UI camera).
-		static bool onScreen(Component c) {
-			tk2dCamera ui = UnityEngine.Object.FindObjectOfType<tk2dCamera>();
+		static bool onScreen(tk2dCamera ui, Component c) {
 			if(ui == null) return true;
 			Vector3 v = ui.ScreenCamera.WorldToViewportPoint(c.transform.position);
 			return v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
 		}
 
 		static List<tk2dButton> buttons() {
+			tk2dCamera ui = UnityEngine.Object.FindObjectOfType<tk2dCamera>();
 			List<tk2dButton> list = new List<tk2dButton>();
 			foreach(tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) {
-				if(b.isActiveAndEnabled && onScreen(b)) list.Add(b);
+				if(b.isActiveAndEnabled && onScreen(ui, b)) list.Add(b);
 			}
 			return list;
 		}
@@ -177,8 +177,9 @@ namespace Host {
 				screens.Add(Engine.loadedScene);
 			}
 			text.Append("[screen] ").Append(string.Join(", ", screens)).Append('\n');
+			tk2dCamera camera = UnityEngine.Object.FindObjectOfType<tk2dCamera>();
 			foreach(tk2dTextMesh t in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>()) {
-				if(t.text.Length > 0 && t.color.a > 0f && onScreen(t)) text.Append("  ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " / ")).Append('\n');
+				if(t.text.Length > 0 && t.color.a > 0f && onScreen(camera, t)) text.Append("  ").Append(t.name).Append(": ").Append(t.text.Replace("\n", " / ")).Append('\n');
 			}
 			foreach(string drawn in GUI.drawn) text.Append("  gui ").Append(drawn).Append('\n');
 			List<string> names = new List<string>();

@@ -15,24 +15,23 @@ namespace UnityEngine {
 			pairs.Clear();
 		}
 
-		static List<Collider> colliders() {
+		// The enabled colliders of the active objects, and their rigidbodies when asked for.
+		static List<Collider> colliders(List<Rigidbody> bodies = null) {
 			List<Collider> list = new List<Collider>();
 			foreach(GameObject go in Engine.sceneObjects()) {
 				if(!go.activeInHierarchy) continue;
 				foreach(Component c in go.components) {
-					if(c is Collider && ((Collider)c).enabled && !c.destroyed) list.Add((Collider)c);
+					if(c.destroyed) continue;
+					if(c is Collider && ((Collider)c).enabled) list.Add((Collider)c);
+					else if(c is Rigidbody && bodies != null) bodies.Add((Rigidbody)c);
 				}
 			}
 			return list;
 		}
 
 		internal static void step(float dt) {
-			List<Collider> all = colliders();
-			HashSet<Rigidbody> bodies = new HashSet<Rigidbody>();
-			foreach(GameObject go in Engine.sceneObjects()) {
-				Rigidbody body = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
-				if(body != null) bodies.Add(body);
-			}
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			List<Collider> all = colliders(bodies);
 			foreach(Rigidbody body in bodies) move(body, dt);
 			// Each collider's body and box, found once a step; a push-out below renews the boxes it moves.
 			Rigidbody[] attached = new Rigidbody[all.Count];
