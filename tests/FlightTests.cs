@@ -57,11 +57,11 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void invertedControlsTurnTheSameTiltIntoADive() {
-			fly(takeOff + "\ntilt 0 -0.5\nwait 1\ntilt 0 -0.8\nwait 0.5");
+		public void invertedControlsMirrorThePitchAboutTheCalibratedTilt() {
+			fly("press initSettings\npress toggleInvert\npress initMainMenu\n" + toRunway + "\nthrottle 1\nwait 7.5\ntilt 0 -0.3\nwait 2");
+			Assert.False(plane.onGround);
 			Assert.True(plane.verticalAngle < 0f);
-			Aircraft.INVERT = -1f;
-			Fresh.play("wait 1");
+			Fresh.play("tilt 0 -0.8\nwait 1");
 			Assert.True(plane.verticalAngle > 0f);
 			Aircraft.INVERT = 1f;
 		}
@@ -174,7 +174,16 @@ namespace Tests {
 			Assert.Equal(2f, Time.timeScale);
 			Fresh.play("press timeBoost");
 			Assert.Equal(1f, Time.timeScale);
-			Fresh.play("hold booster\nrelease booster");
+			Fresh.play("tilt 0 -0.5\nwait 1");
+			Vector3 start = plane.transform.position;
+			Fresh.play("wait 1");
+			float plain = (plane.transform.position - start).magnitude;
+			Fresh.play("hold booster");
+			start = plane.transform.position;
+			Fresh.play("wait 1");
+			Assert.True((plane.transform.position - start).magnitude > 1.3f * plain);
+			Fresh.play("release booster");
+			Assert.False(plane.boosterOn);
 			Assert.Empty(Engine.errors);
 		}
 

@@ -790,7 +790,7 @@ public class Aircraft : MonoBehaviour
 		float c=1-Mathf.Abs(GameData.calibrateValue);
 		float s=1/c;
 		
-		float y=Mathf.Clamp(Mathf.Clamp(Input.acceleration.y*INVERT+GameData.calibrateValue,-c,c)*s,-1,1);
+		float y=Mathf.Clamp(Mathf.Clamp((Input.acceleration.y+GameData.calibrateValue)*INVERT,-c,c)*s,-1,1);
 		
 		// The smoothing factor grows with the gap, so large tilt changes are followed almost at
 		// once and small jitter is damped.
@@ -837,8 +837,6 @@ public class Aircraft : MonoBehaviour
 		//vertical control/////
 		
 		boosterBoostTimer=Mathf.MoveTowards(boosterBoostTimer,0,Time.deltaTime);
-		
-		boosterOn=(boosterBoostTimer>0);
 		
 		//down angle
 		if(inputY>DEAD_ZONE){
