@@ -31,6 +31,17 @@ namespace Tests {
 			Player.start("preloader");
 		}
 
+		// As a phone with more than two cores runs it: on a machine with two or fewer the preloader
+		// picks low quality, which drops the decor, the effects and recording; that is overruled here.
+		public static void highQuality(System.Action start) {
+			Engine.frameEnded = () => { if(Engine.loadedScene == "game") GameData.lowQuality = false; };
+			try {
+				start();
+			} finally {
+				Engine.frameEnded = null;
+			}
+		}
+
 		// Host commands, one a line; each must go through.
 		public static void play(string commands) {
 			foreach(string line in commands.Split('\n')) {

@@ -264,6 +264,8 @@ namespace Tests {
 			// From the hangar the plane goes back to its airport, takes off from there and the flight time
 			// runs on.
 			Fresh.play("press pauseButton\npress hangarButtonResume");
+			Assert.Contains("coinText: 50", Player.screen());
+			Assert.Equal(50, PlayerPrefs.GetInt("currency"));
 			float flown = Main.instance.gameHandler.gameTimer;
 			Fresh.play("press selectPlane");
 			Assert.Contains("freeMissionUI", Fresh.screens());

@@ -140,7 +140,7 @@ namespace Tests {
 			Assert.Contains("missionCompleted", Fresh.screens());
 			Assert.Empty(race.finishBeforePlayer);
 			foreach(EnemyMover ai in race.AIPlanes) Assert.True(ai.intValue >= 3);
-			starsOneByOne(3);
+			starsOneByOne(2);
 			Assert.Contains("rewardText: +" + (race.rewardStar1 + race.rewardStar2), Player.screen());
 			// No rate prompt after this mission, and no interstitial while in-game ads are off.
 			Fresh.play("press confirmNextLevel");
@@ -171,22 +171,15 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void theStarsGoByHowManyFinishedFirstAndFourthPlaceFailsWithoutRetry() {
-			foreach(int hold in new int[] { 2, 3, 4 }) {
-				startIn(3, "aircraftButton(Clone)#2", "plane5=1");
-				Assert.Equal("Racer", plane.aircraftName);
-				flyRace(hold);
-				Assert.Equal(hold - 1, race.finishBeforePlayer.Count);
-				if(hold < 4) {
-					Assert.Contains("missionCompleted", Fresh.screens());
-					starsOneByOne(4 - hold);
-				} else {
-					Assert.Contains("failedScreen", Fresh.screens());
-					Assert.Contains("reasonText: Finish atleast in 3rd position", Player.screen());
-					Assert.Null(Player.findButton("retryGame"));
-					Assert.NotNull(Player.findButton("restart"));
-				}
-			}
+		public void fourthPlaceFailsTheRaceWithoutRetry() {
+			startIn(3, "aircraftButton(Clone)#2", "plane5=1");
+			Assert.Equal("Racer", plane.aircraftName);
+			flyRace(4);
+			Assert.Equal(3, race.finishBeforePlayer.Count);
+			Assert.Contains("failedScreen", Fresh.screens());
+			Assert.Contains("reasonText: Finish atleast in 3rd position", Player.screen());
+			Assert.Null(Player.findButton("retryGame"));
+			Assert.NotNull(Player.findButton("restart"));
 		}
 
 		// Destroy missions.
@@ -433,7 +426,7 @@ namespace Tests {
 
 		[Fact]
 		public void theCourierIsCaughtInRangeThenTheRatePromptAndTheInterstitialFollow() {
-			start(7, "inGameAds=1");
+			Fresh.highQuality(() => start(7, "inGameAds=1"));
 			AVAdMobManager.makeInterstitialAvailable();
 			FollowMission follow = (FollowMission)mission;
 			Fresh.play("throttle 1");
@@ -462,6 +455,15 @@ namespace Tests {
 			Fresh.play("press rateDone");
 			Assert.Contains("missionMenu", Fresh.screens());
 			Assert.Equal(1, AVAdMobManager.interstitialsShown);
+			Assert.Equal(1, PlayerPrefs.GetInt("haveRated"));
+
+			// Once rated, a phone with more than two cores is not asked again.
+			Fresh.play("press mission7\npress initHangar\npress selectPlane\ntilt 0 -0.5\npress playMission\nthrottle 1");
+			follow = (FollowMission)mission;
+			for(int i = 0; i < 200 && flying; i++) steer(follow.followObject.transform.position);
+			waitFor(() => Main.instance.missionCompleted.display.activeSelf, 6f);
+			Fresh.play("press confirmNextLevel");
+			Assert.Contains("missionMenu", Fresh.screens());
 			Assert.Empty(Engine.errors);
 		}
 

@@ -10,15 +10,8 @@ namespace Tests {
 		const string toPremission = "press missionButton\npress mission0\npress selectPlane";
 		const string takeOff = toPremission + "\ntilt 0 -0.5\npress playMission\nthrottle 1\nwait 7.5\ntilt 0 -0.7";
 
-		// As a phone with more than two cores runs it: on a machine with two or fewer the preloader
-		// picks low quality, which drops the decor, the effects and recording; that is overruled here.
 		static void game(params string[] saved) {
-			Engine.frameEnded = () => { if(Engine.loadedScene == "game") GameData.lowQuality = false; };
-			try {
-				Fresh.game(saved);
-			} finally {
-				Engine.frameEnded = null;
-			}
+			Fresh.highQuality(() => Fresh.game(saved));
 		}
 
 		static void near(Color expected, Color actual) {

@@ -143,6 +143,7 @@ public class HangarUI : MonoBehaviour
 		}
 	}
 	public void updateScreen(){
+		GameData.save();
 		GameData.load();
 		if(Main.instance.activeMission != null)
 			wifiText.SetActive(Main.instance.activeMission.gameMode == MissionObject.MissionType.StuntMode);

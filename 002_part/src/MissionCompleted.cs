@@ -124,6 +124,8 @@ public class MissionCompleted : MonoBehaviour
 
 		rateConfirm.SetActive (false);
 		rateEnd.SetActive (true);
+		GameData.haveRated = true;
+		GameData.save();
 	}
 
 	private void cancelRate()

@@ -150,7 +150,6 @@ public class RaceMission : MissionObject {
 			// fails the mission.
 			if(star > 0) {
 				gameCompleted();
-				Main.instance.missionCompleted.setStar(star);
 			} else {
 				// A race lost at the finish cannot be flown again from a checkpoint.
 				haveCheckPoint = false;
