@@ -201,10 +201,24 @@ namespace Tests {
 					Assert.Equal(0, count<LockObject>());
 					Assert.True(until(bob, () => !bob.screen().Contains("Name: Ann"), 10), "Ann's plane stayed there");
 
-					// Ann hosts again and Bob, listening again, comes back; then his copy is lost.
+					// Ann hosts again and Bob, listening again, comes back.
 					Fresh.play("press mission10\npress selectPlane\npress hostGame\npress playMission");
 					Assert.Equal(NetworkPeerType.Server, Network.peerType);
 					Assert.True(until(bob, () => remote() != null && remote().name == "Bob", 20), "Bob did not come back");
+
+					// Ann quits, then Bob, listening again, crashes and quits too: Ann's next game is hers alone
+					// until he chooses to join; then his copy is lost.
+					Main.instance.gameHandler.togglePause();
+					Fresh.play("press quitMission");
+					Assert.True(until(bob, () => !bob.screen().Contains("Name: Ann"), 10), "Ann's plane stayed there");
+					bob.send("tilt 0 -0.75\nwait 3\ntilt 0 0\nwait 5");
+					Assert.True(until(bob, () => bob.screen().Contains("quitMission"), 20), "Bob did not crash: " + bob.screen());
+					bob.send("press quitMission");
+					Assert.True(until(bob, () => bob.screen().Contains("missionMenu"), 10), "Bob did not leave: " + bob.screen());
+					Fresh.play("press mission10\npress selectPlane\npress hostGame\npress playMission");
+					Assert.False(until(bob, () => remote() != null, 5), "Bob joined after he had left");
+					bob.send("press mission10\npress selectPlane\npress joinGame\ntilt 0 -0.5\npress playMission");
+					Assert.True(until(bob, () => remote() != null && remote().name == "Bob", 20), "Bob did not join");
 					bob.Dispose();
 					Assert.True(until(bob, () => remote() == null && Network.connections.Length == 0, 10), "Bob's plane stayed after his copy was gone");
 					Assert.Equal(1, count<PlayerViaNet>());
@@ -302,9 +316,9 @@ namespace Tests {
 				sample(p, 10.5f);
 				Engine.frame();
 				Assert.Equal(100f, p.transform.position.x, 3);
-				// 10.1 is too close to 10.0; the search goes on past 10.3 (the list has shifted) to 10.5.
+				// 10.1 is too close to 10.0; the search goes on to the next sample, 10.3.
 				Engine.frame();
-				Assert.Equal(10.5f, target(p), 3);
+				Assert.Equal(10.3f, target(p), 3);
 				Engine.run(0.24f);
 				Assert.InRange(p.transform.position.x, 120f, 130f);
 
@@ -316,7 +330,7 @@ namespace Tests {
 				Engine.frame();
 				Engine.frame();
 				Assert.Equal(10.3f, target(four), 3);
-				Assert.Equal(10.4f, target(five), 3);
+				Assert.Equal(10.35f, target(five), 3);
 				Assert.Equal(10f, target(late), 3);
 				Engine.run(1f);
 				Assert.Equal(100f, late.transform.position.x, 3);

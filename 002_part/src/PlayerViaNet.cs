@@ -211,9 +211,6 @@ public class PlayerViaNet : MonoBehaviour
 							positions.RemoveAt(c);
 							rotations.RemoveAt(c);
 							timestamps.RemoveAt(c);
-							// RemoveAt has already shifted the list, so this increment skips every
-							// other sample while searching.
-							c ++;
 							timer = 0;
 						}
 					}

@@ -36,6 +36,10 @@ public class ServerManager : MonoBehaviour {
 			currentRole = targetRole;
 			if(Connected)
 				disconnect();
+			if(receiver != null) {
+				receiver.Close();
+				receiver = null;
+			}
 
 			switch(currentRole) {
 				case Roles.Host:
