@@ -132,11 +132,22 @@ namespace Host {
 			return v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
 		}
 
+		// A touch on the button reaches it: a ray from the UI camera through it meets no collider the
+		// camera sees on the way (a panel laid over it), as the touch toolkit casts it.
+		static bool reached(tk2dCamera ui, Component c) {
+			if(ui == null) return true;
+			Camera cam = ui.ScreenCamera;
+			Vector3 forward = cam.transform.forward;
+			float depth = Vector3.Dot(c.transform.position - cam.transform.position, forward);
+			RaycastHit hit;
+			return !Physics.Raycast(c.transform.position - forward * depth, forward, out hit, depth, cam.cullingMask) || hit.transform.IsChildOf(c.transform);
+		}
+
 		static List<tk2dButton> buttons() {
 			tk2dCamera ui = UnityEngine.Object.FindObjectOfType<tk2dCamera>();
 			List<tk2dButton> list = new List<tk2dButton>();
 			foreach(tk2dButton b in UnityEngine.Object.FindObjectsOfType<tk2dButton>()) {
-				if(b.isActiveAndEnabled && onScreen(ui, b)) list.Add(b);
+				if(b.isActiveAndEnabled && onScreen(ui, b) && reached(ui, b)) list.Add(b);
 			}
 			return list;
 		}

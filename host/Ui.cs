@@ -6,6 +6,8 @@ namespace Host {
 	public static class Ui {
 		// The UI camera sees 12.8 x 7.2 units: one unit is 100 pixels.
 		const float halfWidth = 6.4f;
+		// The UI layer: the UI camera sees it, and its touches are rays against it.
+		const int uiLayer = 5;
 		static readonly string[] pageTitles = { "Flight School", "Island Jobs", "Star Challenge", "Coming Soon" };
 		static readonly string[] goldTitles = { "Pile of Gold", "Bag of Gold", "Chest of Gold", "Vault of Gold" };
 		static readonly string[] goldAmounts = { "100,000 coins", "300,000 coins", "2,500,000 coins", "10,000,000 coins" };
@@ -97,6 +99,7 @@ namespace Host {
 			c.farClipPlane = 20f;
 			c.depth = 1f;
 			c.clearFlags = CameraClearFlags.Depth;
+			c.cullingMask = 1 << uiLayer;
 			cam.transform.localPosition = new Vector3(0f, 0f, -10f);
 			return cam;
 		}
@@ -209,7 +212,7 @@ namespace Host {
 			h.purchasePremiumButton = signal("purchasePremiumHangar", m, "Buy", 5f, -1.2f);
 			h.pricePremiumText = label("pricePremiumText", h.purchasePremiumButton.transform, "", 0f, -0.4f);
 			h.unlockPageButton = at(Build.obj("unlockPage", m), 5f, -1.2f);
-			label("unlockPageLabel", h.unlockPageButton.transform, "Complete the special mission of", 0f, 0.2f);
+			label("unlockPageLabel", h.unlockPageButton.transform, "Unlocks with the missions page", 0f, 0.2f);
 			h.unlockPageText = label("unlockPageText", h.unlockPageButton.transform, "", 0f, -0.2f);
 			h.lotteryButton = at(Build.obj("lottery", m), 5f, -1.2f);
 			label("lotteryText", h.lotteryButton.transform, "Win it in the lottery", 0f, 0f);
@@ -380,6 +383,12 @@ namespace Host {
 			Build.set(menu, "pointer", sprite("pointer", s, -0.375f, -3.2f).transform);
 			Build.set(menu, "pageTransform", pageTransform);
 			GameObject pageLock = panel("pageLock", s, false);
+			// Laid over the page's tiles, it takes their touches while the page is locked.
+			pageLock.layer = uiLayer;
+			BoxCollider cover = Build.add<BoxCollider>(pageLock);
+			cover.isTrigger = true;
+			cover.center = new Vector3(0f, -0.2f, -1f);
+			cover.size = new Vector3(10.4f, 4.4f, 1f);
 			Build.set(menu, "pageLock", pageLock);
 			Build.set(menu, "lockText", label("lockText", pageLock.transform, "", 0f, 0.3f));
 			Build.set(menu, "specialText", label("specialText", pageLock.transform, "", 0f, -0.3f));

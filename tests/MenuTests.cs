@@ -45,12 +45,13 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void pagesLockBySpecialMissionsAndStars() {
+		public void pagesLockBySpecialMissionsAndStarsAndALockedPagesTilesTakeNoTap() {
 			Fresh.game("firstTry=1");
-			Fresh.play("press missionButton\npress nextPage");
+			Fresh.play("press missionButton\npress nextPage\nwait 1");
 			GameObject pageLock = Fresh.field<GameObject>(Main.instance.missionMenu, "pageLock");
 			Assert.True(pageLock.activeSelf);
 			Assert.Contains("lockText: Complete Flight School", Player.screen());
+			Assert.Equal("no button 'mission4' on the screen", Player.command("press mission4"));
 			Fresh.play("press nextPage");
 			Assert.True(pageLock.activeSelf);
 			Assert.Contains("lockText: Earn 10 Star", Player.screen());
@@ -58,8 +59,10 @@ namespace Tests {
 			Assert.False(pageLock.activeSelf);
 
 			Fresh.game("firstTry=1", "special0=1");
-			Fresh.play("press missionButton\npress nextPage");
+			Fresh.play("press missionButton\npress nextPage\nwait 1");
 			Assert.False(Fresh.field<GameObject>(Main.instance.missionMenu, "pageLock").activeSelf);
+			Fresh.play("press mission4");
+			Assert.Contains("missionTitle: Forest Fire", Player.screen());
 		}
 
 		[Fact]

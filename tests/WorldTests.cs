@@ -157,6 +157,10 @@ namespace Tests {
 			float angle = prop.localEulerAngles.z;
 			Engine.frame();
 			Assert.Equal((700f + plane.speed / plane.topAirSpeed * 1500f) * Time.deltaTime, Mathf.DeltaAngle(angle, prop.localEulerAngles.z), 0);
+
+			// The sailboats' life is two minutes; new ones come in their place.
+			Fresh.play("wait 130");
+			Assert.Equal(3, all<NPCWalk>().Count(w => w.name == "Sailboat(Clone)"));
 			Assert.Empty(Engine.errors);
 		}
 

@@ -22,7 +22,7 @@ public class RandomSpawner : MonoBehaviour {
 
             // Remove takes out only one destroyed entry per call, so the count can lag behind for
             // a few cycles.
-            objects.Remove(null);
+            objects.Remove(objects.Find(o => o == null));
 
             if (objects.Count < maxSpawn ) {
                 GameObject obj = (GameObject)Instantiate(spawnList[Random.Range(0, spawnList.Length)], transform.position, Random.rotation);
