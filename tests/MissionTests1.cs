@@ -290,7 +290,7 @@ namespace Tests {
 			Fresh.play("wait 1.5");
 			Assert.Contains("freeMissionUI", Fresh.screens());
 			Assert.Contains("jobsTitle: Choose a job", Player.screen());
-			string kind = airport.missionType == FreeMission.FreeMissionType.Delivery ? "^Deliver .+ to " : airport.missionType == FreeMission.FreeMissionType.Transport ? "^Fly passengers" : "^(Deliver|Transport|Locate) ";
+			string kind = airport.missionType == FreeMission.FreeMissionType.Delivery ? "^Deliver .+ to " : airport.missionType == FreeMission.FreeMissionType.Transport ? "^Transport passengers to " : "^(Deliver|Transport|Locate) ";
 			int pick = 0;
 			for(int n = 1; n <= 3; n++) {
 				LandingMission offer = (LandingMission)job(n).mission;
@@ -445,9 +445,9 @@ namespace Tests {
 			land(nearest(a => a.missionType == FreeMission.FreeMissionType.Transport));
 			Fresh.play("wait 1.5");
 			Assert.Contains("freeMissionUI", Fresh.screens());
-			Assert.Contains("titleText: Fly passengers to another island", Player.screen());
 			int fewest = 1;
 			for(int n = 1; n <= 3; n++) {
+				Assert.Contains("titleText: Transport passengers to " + ((LandingMission)job(n).mission).target.areaName, Player.screen());
 				Assert.True(job(n).mission.seatRequirement > 1);
 				Assert.Contains("seatsText: Passenger: " + job(n).mission.seatRequirement, Player.screen());
 				if(job(n).mission.seatRequirement < job(fewest).mission.seatRequirement) fewest = n;

@@ -126,12 +126,14 @@ namespace Tests {
 		public void theRingRaceIsWonFromLastPlaceOnTheRingsTheOthersFly() {
 			start(3);
 			AVAdMobManager.makeInterstitialAvailable();
-			Assert.Equal(7, race.guides.Count);
+			Assert.Equal(9, race.guides.Count);
 			for(int i = 1; i < race.guides.Count; i++) {
 				Assert.Equal(i, race.guides[i - 1].pos);
 				Assert.Same(race.guides[i], race.guides[i - 1].nextGuide);
 				Assert.True((race.paths[i].transform.position - race.guides[i].transform.position).magnitude < 0.01f);
 				if(race.guides[i].transform.rotation == race.guides[i - 1].transform.rotation) Assert.Equal(race.ringDistance, (race.guides[i].transform.position - race.guides[i - 1].transform.position).magnitude, 1);
+				// Across a turn the path between two rings is still ringDistance long, so the straight gap is no longer.
+				else Assert.True((race.guides[i].transform.position - race.guides[i - 1].transform.position).magnitude <= race.ringDistance);
 			}
 			Assert.True(race.guides[0].display.activeSelf && race.guides[0].needPass);
 

@@ -39,6 +39,12 @@ namespace Tests {
 			Fresh.play("call RoadMesh updateRoadPoints\ncall RoadMesh build");
 			Assert.Equal(11, road.transform.childCount);
 			Assert.Equal(20 * 10 + 8, mesh.vertexCount);
+
+			// Taking the last point away again gives the shorter road its own, smaller mesh.
+			UnityEngine.Object.DestroyImmediate(road.mainRoadPoints[road.mainRoadPoints.Count - 1].gameObject);
+			Fresh.play("call RoadMesh updateRoadPoints\ncall RoadMesh build");
+			Assert.Equal(20 * 8 + 8, mesh.vertexCount);
+			Assert.Equal((10 * 8 + 4) * 3, mesh.triangles.Length);
 			Assert.Empty(Engine.errors);
 		}
 

@@ -124,7 +124,7 @@ namespace Tests {
 			Assert.True(Vector3.Angle(look, palm.transform.forward) < 0.1f);
 			CloudSpawner[] banks = all<CloudSpawner>();
 			Assert.Equal(40, all<CloudSpawnBox>()[0].transform.childCount);
-			Assert.Equal(new int[] { 9 }, banks.Where(b => !b.enabled).Select(b => b.transform.childCount));
+			Assert.Equal(new int[] { 8 }, banks.Where(b => !b.enabled).Select(b => b.transform.childCount));
 			Assert.All(banks.Where(b => b.enabled), b => Assert.Equal(0, b.transform.childCount));
 			DynamicAudio wind = all<DynamicAudio>()[0];
 			float low = 1f - Aircraft.activeAircraft.groundHeight / 400f;

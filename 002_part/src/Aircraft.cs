@@ -586,7 +586,7 @@ public class Aircraft : MonoBehaviour
 					{
 						// Safe touchdown needs the gear down, a shallow angle and a "Landing"
 						// surface (or water for amphibious planes); otherwise the hit is fatal.
-						if(col.gameObject.tag=="Landing" || landOnWater){
+						if(col.gameObject.tag=="Landing" || (landOnWater && col.gameObject.tag=="Water")){
 							playSkidAudio();
 							currentLandArea=col.gameObject.GetComponent<LandingArea>();
 							recoverTime=0;

@@ -50,6 +50,7 @@ public class AirplaneControl : AircraftControl {
             shakeX = (Random.value - 0.5f) * magnitude;
             shakeY = (Random.value - 0.5f) * magnitude;
             shakeDuration = duration;
+            currentMagnitude = magnitude;
         }
         base.shakeCam(magnitude, duration);
     }

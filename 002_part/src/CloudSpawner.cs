@@ -25,9 +25,9 @@ public class CloudSpawner : MonoBehaviour {
 	{
 		Vector3 diff = transform.position - Main.instance.cam.transform.position;
 		if(diff.magnitude <= range + 1000) {
-			// The loop runs while the count is at least 0, so numCloud + 1 clouds are spawned, 16
-			// with the default of 15.
-			while(numCloud >= 0) {
+			// The loop runs while the count is above 0, so numCloud clouds are spawned, 15 with
+			// the default.
+			while(numCloud > 0) {
 				GameObject t = (GameObject) Instantiate(Main.instance.gameHandler.cloud, transform.position + Random.insideUnitSphere * range, Random.rotation);
 				t.transform.localScale = Vector3.one * Random.Range(minSize, maxSize);
 				t.transform.SetParent(transform);

@@ -200,6 +200,11 @@ public class EnemyMover : MonoBehaviour {
 		speed = randomSpeed + Mathf.Min(target.magnitude, baseSpeed);
 	}
 	
+	void OnDestroy(){
+		// The tail target sits under the player's aircraft, so it goes with this enemy.
+		if(tailPos != null) Destroy(tailPos.gameObject);
+	}
+	
 	// Update is called once per frame
 	void Update () {
 		

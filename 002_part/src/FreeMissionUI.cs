@@ -128,6 +128,7 @@ public class FreeMissionUI : MonoBehaviour {
 
 		newLandingMission.destinationID = targetID;
 		newLandingMission.target = targetArea;
+		newLandingMission.missionDesc = "Transport passengers to " + targetArea.areaName;
 		// The upper bound of Random.Range for ints is exclusive, so seats + 1 allows up to the
 		// plane's full seat count.
 		newLandingMission.seatRequirement = Random.Range(2,Aircraft.activeAircraft.seats+1);

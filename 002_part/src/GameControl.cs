@@ -164,7 +164,7 @@ public class GameControl : MonoBehaviour {
 		RadarObject newMarker = (RadarObject) Instantiate(Main.instance.radarObject);
 		newMarker.target = target;
 		newMarker.spriteID = icon;
-		newMarker.transform.SetParent(tempUI);
+		newMarker.transform.SetParent(radarAnchor);
 		return newMarker;
    }
 

@@ -232,7 +232,7 @@ public class GameHandler : MonoBehaviour
 			activeMission.init();
 
 			// The plane stays hidden until startGame activates the active aircraft.
-			airplane.gameObject.SetActive(false);
+			if(airplane != null) airplane.gameObject.SetActive(false);
 			Main.instance.premission.init();
 		}
 

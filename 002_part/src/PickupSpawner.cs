@@ -43,6 +43,7 @@ public class PickupSpawner:MonoBehaviour {
 				CubePickUp cube = (CubePickUp)Instantiate(pickupBase);
 				cube.transform.position = pos;
 				cube.transform.SetParent(transform);
+				pickups.Add(cube);
 			} else {
 				retry--;
 				// After 50 rejected candidates in a row the loop gives up, so a crowded or too

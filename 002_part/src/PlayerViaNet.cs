@@ -121,11 +121,13 @@ public class PlayerViaNet : MonoBehaviour
 					lockObj.displayDistance = 50000;
 					lockObj.Name.text = playerID;
 				}
+				lockObj.target = activeObject.transform;
 
 				if(r == null) {
 					r = Main.instance.controls.addRadarObject(activeObject.transform, RadarObject.radarIcon.PointGreen);
 					r.important = true;
 				}
+				r.target = activeObject.transform;
 			}
 		}
 	}
@@ -220,7 +222,7 @@ public class PlayerViaNet : MonoBehaviour
 				// timer advances, so the first frame sits exactly on initPos.
 				float perc = timer / deltaTime;
 				timer += Time.unscaledDeltaTime;
-				transform.position = Vector3.Slerp(initPos, targetPos, perc);
+				transform.position = Vector3.Lerp(initPos, targetPos, perc);
 				transform.rotation = Quaternion.Lerp(initRot, targetRot, perc);
 			}
 			else {

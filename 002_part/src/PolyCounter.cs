@@ -52,6 +52,7 @@ public class PolyCounter : MonoBehaviour {
 				m.normals = testObject.mesh.normals.Concat(meshObject.normals).ToArray();
 				m.colors = testObject.mesh.colors.Concat(meshObject.colors).ToArray();
 				m.tangents = testObject.mesh.tangents.Concat(meshObject.tangents).ToArray();
+				Destroy(testObject.mesh);
 				testObject.mesh = m;
 			}
 

@@ -75,7 +75,7 @@ public class RaceMission : MissionObject {
 				Vector3 orientationUnit = orientation.normalized;
 				Quaternion targetRotation = Quaternion.LookRotation(orientation);
 				float distance = orientation.magnitude;
-				int numRings = Mathf.FloorToInt(distance / ringDistance);
+				int numRings = Mathf.FloorToInt((distance - remainder) / ringDistance) + 1;
 				pathStart.targetSpeed = pathEnd.targetSpeed = Aircraft.activeAircraft.topAirSpeed * Random.Range(minSpeed, maxSpeed);
 				for (int j=0; j < numRings; j++) {
 					RaceGuide ringCheck = (RaceGuide)Instantiate(raceGuide, pathStart.transform.position + (orientationUnit * (ringDistance * j + remainder)), targetRotation);
@@ -89,9 +89,9 @@ public class RaceMission : MissionObject {
 					ringCheck.appearAtStart=ringAppearAtStart;
 					numRingsAll++;
 				}
-				// E.g. distance 100, ringDistance 30: 3 rings, leftover 10, remainder 20, so the
-				// next segment's first ring sits 20 in.
-				remainder = ringDistance - (distance - numRings * ringDistance);
+				// E.g. distance 100, ringDistance 30, remainder 0: rings at 0, 30, 60 and 90,
+				// leftover 10, so the next segment's first ring sits 20 in.
+				remainder = ringDistance - (distance - remainder - (numRings - 1) * ringDistance);
 			}
 		}
 

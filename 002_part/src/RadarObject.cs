@@ -40,7 +40,7 @@ public class RadarObject : MonoBehaviour {
 	}
 
 	void Start () {
-		// addRadarObject leaves the blip under tempUI; it moves onto the radar here.
+		// addRadarObject puts the blip on the radar; one held anywhere else moves onto it here.
 		Transform anchor = Main.instance.controls.radarAnchor;
 		if(anchor != null && transform.parent != anchor){
 			transform.SetParent(anchor);

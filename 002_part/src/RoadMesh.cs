@@ -47,6 +47,7 @@ public class RoadMesh : MonoBehaviour {
 			
 			// Vertices and UVs must match in count, or the mesh is left unchanged.
 			if(vertices.Count == uv.Count){
+				mesh.Clear();
 				mesh.vertices = vertices.ToArray();
 				mesh.uv = uv.ToArray();
 				mesh.triangles = triangles.ToArray();
@@ -319,7 +320,7 @@ public class RoadMesh : MonoBehaviour {
 		}
 		po.y -= 100000;
 	
-		return po;
+		return po - transform.position;
 	}
 	
 	public void OnDrawGizmosSelected() {

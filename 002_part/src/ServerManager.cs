@@ -70,6 +70,18 @@ public class ServerManager : MonoBehaviour {
 		instance = this;
 	}
 
+	void OnDestroy() {
+		// The discovery sockets are released with the manager, so their ports are free again.
+		if(sender != null) {
+			sender.Close();
+			sender = null;
+		}
+		if(receiver != null) {
+			receiver.Close();
+			receiver = null;
+		}
+	}
+
 	string debugText = string.Empty;
 	void OnGUI () {
 	}
@@ -143,7 +155,7 @@ public class ServerManager : MonoBehaviour {
 		IPEndPoint ip = new IPEndPoint(IPAddress.Any, connectionPort + 1);
 		// A member that became host in the meantime drops the listener without reading.
 		if(IsServer) {
-			receiver.Close();
+			((UdpClient)result.AsyncState).Close();
 			receiver = null;
 			return;
 		}

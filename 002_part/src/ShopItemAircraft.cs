@@ -21,7 +21,7 @@ public class ShopItemAircraft : ShopItem {
         _rt.y = 0;
         display.transform.localRotation = Quaternion.Euler(_rt);
 
-        display.transform.SetParent(anchor);
+        display.transform.SetParent(anchor, false);
 
         display.enabled = false;
         display.hangarMode = true;

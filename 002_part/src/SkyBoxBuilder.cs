@@ -55,6 +55,7 @@ public class SkyBoxBuilder : MonoBehaviour {
 		RenderTexture.active  = null;
 		Destroy(rt);
 		byte[] bytes          = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		string filename       = ScreenShotName(fileName);
 		File.WriteAllBytes(filename, bytes);
 	}

@@ -51,7 +51,7 @@ public class SpecialOfferTab : MonoBehaviour {
                     } else {
                         _ptm.text = _sku.Price;
                     }
-                    debugText.text = activePurchaseID + " null " + PlayerPrefs.GetString(_sku + "Title");
+                    debugText.text = activePurchaseID + " null " + PlayerPrefs.GetString(activePurchaseID + "Title");
 
                     gameObject.SetActive(true);
                     return true;

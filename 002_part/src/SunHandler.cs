@@ -142,15 +142,13 @@ public class SunHandler : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Both counters advance together, which keeps the slot id in step with timeOfTheDay until
-		// the day wraps.
+		// Both counters advance together, which keeps the slot id in step with timeOfTheDay.
 		timeOfTheDay += timeStep * Time.deltaTime;
 		lightElapsed += timeStep * Time.deltaTime;
 		
 
-		// The wrap resets only timeOfTheDay, so any overshoot is dropped and the slot id keeps
-		// counting on its own.
-		if(timeOfTheDay > 1) timeOfTheDay = 0;
+		// The wrap keeps any overshoot, as the slot counter does below, so neither runs ahead.
+		if(timeOfTheDay > 1) timeOfTheDay -= 1;
 
 		
 		// On the frame the slot rolls over, updateScene is skipped, so colours hold for one frame
@@ -174,7 +172,7 @@ public class SunHandler : MonoBehaviour {
 			currentAmbient = ambients[currentTargetLightID];
 			targetAmbient = ambients[(currentTargetLightID + 1) % ambients.Length];
 			
-			lightElapsed = 0;
+			lightElapsed -= lightDuration;
 			updateMusic();
 		}
 		else{

@@ -143,9 +143,10 @@ public class Weapon : MonoBehaviour {
     int sortWeights(FireTarget a, FireTarget b) {
         if(a.weight > b.weight) {
             return -1;
-        } else {
+        } else if(a.weight < b.weight) {
             return 1;
         }
+        return 0;
     }
 	
 	// Update is called once per frame

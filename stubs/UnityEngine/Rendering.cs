@@ -56,7 +56,17 @@ namespace UnityEngine {
 
 		public Vector3[] vertices {
 			get { return (Vector3[])meshVertices.Clone(); }
-			set { meshVertices = (Vector3[])value.Clone(); RecalculateBounds(); }
+			set {
+				// As in the engine, fewer vertices than the triangles use are refused with an error.
+				foreach(int t in meshTriangles) {
+					if(t >= value.Length) {
+						Debug.LogError("Mesh.vertices is too small: the triangles use more vertices.");
+						return;
+					}
+				}
+				meshVertices = (Vector3[])value.Clone();
+				RecalculateBounds();
+			}
 		}
 
 		public int[] triangles {
