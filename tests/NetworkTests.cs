@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Host;
@@ -121,16 +120,11 @@ namespace Tests {
 			return UnityEngine.Object.FindObjectsOfType<T>().Length;
 		}
 
-		// Leaves the session and closes the discovery sockets, which the game keeps for its lifetime.
+		// Leaves the session; the reset destroys the manager, which closes the discovery sockets.
 		static void leave() {
 			ServerManager.targetRole = ServerManager.Roles.None;
 			if(ServerManager.instance != null) {
 				ServerManager.instance.updateRoles();
-				foreach(string socket in new string[] { "sender", "receiver" }) {
-					UdpClient udp = Fresh.field<UdpClient>(ServerManager.instance, socket);
-					Build.set(ServerManager.instance, socket, null);
-					if(udp != null) udp.Close();
-				}
 			}
 			ServerManager.Connected = ServerManager.IsServer = false;
 			Engine.reset();

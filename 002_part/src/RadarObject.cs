@@ -40,11 +40,7 @@ public class RadarObject : MonoBehaviour {
 	}
 
 	void Start () {
-		// addRadarObject puts the blip on the radar; one held anywhere else moves onto it here.
-		Transform anchor = Main.instance.controls.radarAnchor;
-		if(anchor != null && transform.parent != anchor){
-			transform.SetParent(anchor);
-		}
+		// addRadarObject has put the blip on the radar anchor, keeping its world pose.
 		transform.localRotation = Quaternion.identity;
 		transform.localScale = blipScale;
 		updateSprite();
