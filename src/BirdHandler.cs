@@ -14,8 +14,8 @@ public class BirdHandler : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if(delay < 0) {
-            float _sin = Random.Range(600, 1000);
-            Vector3 _pos = Aircraft.activeAircraft.transform.position + Aircraft.activeAircraft.transform.forward * _sin;
+            float _distance = Random.Range(600, 1000);
+            Vector3 _pos = Aircraft.activeAircraft.transform.position + Aircraft.activeAircraft.transform.forward * _distance;
             _pos.y = Mathf.Max(1000, Aircraft.activeAircraft.transform.position.y + Random.Range(-50, 50));
             transform.position = _pos;
 

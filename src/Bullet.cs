@@ -61,8 +61,8 @@ public class Bullet : Projectile {
         Vector3 toTarget = _target.transform.position - transform.position;
         if (toTarget.magnitude > 100)
         {
-            Quaternion lookPlayer = Quaternion.LookRotation(toTarget);
-            transform.rotation = Quaternion.RotateTowards(transform.rotation, lookPlayer, 15.0f);
+            Quaternion lookTarget = Quaternion.LookRotation(toTarget);
+            transform.rotation = Quaternion.RotateTowards(transform.rotation, lookTarget, 15.0f);
         }
         init();
         base.lockTarget(_target);

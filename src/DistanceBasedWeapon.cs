@@ -54,13 +54,13 @@ public class DistanceBasedWeapon : Weapon {
 
     void Update () {
 
-        // allNull is set if the list is empty or any target was destroyed, and triggers a rescan
-        // at the end of the frame.
-        bool allNull = false;
+        // rescan is set if the list is empty or any target was destroyed; the targets are then
+        // gathered again at the end of the frame.
+        bool rescan = false;
         bool valid = false;
         if(targets.Length == 0)
         {
-            allNull = true;
+            rescan = true;
         }
         else
         {
@@ -69,7 +69,7 @@ public class DistanceBasedWeapon : Weapon {
                 FireTarget target = targets[i];
                 if(target == null)
                 {
-                    allNull = true;
+                    rescan = true;
                 }
                 else
                 {
@@ -141,7 +141,7 @@ public class DistanceBasedWeapon : Weapon {
         // The action button is only shown while a target is in range.
         Main.instance.controls.actionButton.gameObject.SetActive(valid);
 
-        if (allNull == true)
+        if (rescan == true)
         {
             targets = Main.instance.gameHandler.activeMission.GetComponentsInChildren<FireTarget>();
         }

@@ -154,10 +154,10 @@ public class FreeMissionUI : MonoBehaviour {
 	/// Half the time this is a transport job reworded as cargo (no seats) or passengers; otherwise
 	/// a delivery reworded as a search.
 	/// </summary>
-	private MissionObject generateEmergencyMission(FreeMissionButton mission){
+	private MissionObject generateEmergencyMission(FreeMissionButton button){
 		MissionObject missionTarget;
 		if(Random.value < 0.5f){
-			missionTarget = generateTransportMission(mission);
+			missionTarget = generateTransportMission(button);
 			if(Random.value < 0.5f){
 				missionTarget.rewardStar1 = Random.Range(1100,3300);
 				missionTarget.seatRequirement = 0;
@@ -166,7 +166,7 @@ public class FreeMissionUI : MonoBehaviour {
 				missionTarget.missionDesc = "Transport " + transportEmergencyPassengers[Random.Range(0,transportEmergencyPassengers.Length)];
 			}
 		}else{
-			missionTarget = generateDeliveryMission(mission);
+			missionTarget = generateDeliveryMission(button);
 			missionTarget.missionDesc = "Locate " + rescueObjects[Random.Range(0,rescueObjects.Length)];
 		}
 		return missionTarget;

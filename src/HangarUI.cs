@@ -270,7 +270,7 @@ public class HangarUI : MonoBehaviour
 		if (canScroll) {
 			updateScroll ();
 			int a = Input.touchCount;
-			float calc = 0.0f;
+			float fastestDrag = 0.0f;
 			if (a > 0) {
 				while (a > 0) {
 					a--;
@@ -280,10 +280,10 @@ public class HangarUI : MonoBehaviour
 					// Only the bottom quarter of the screen scrolls buttons. The fastest
 					// horizontal drag among the moving touches wins.
 					if ( touch.position.y <= Screen.height * 0.25) {
-						float calc2 = Mathf.Abs(touch.deltaPosition.x);
-						if(calc < calc2){
+						float drag = Mathf.Abs(touch.deltaPosition.x);
+						if(fastestDrag < drag){
 							slideSpeed = touch.deltaPosition.x;
-							calc = calc2;
+							fastestDrag = drag;
 						}
 						}
 					}

@@ -117,8 +117,8 @@ public class LockObject : MonoBehaviour
 				
 					if (!locked)
 					{
-						int bob = (int)distanceFromPlayer.magnitude;
-						Distance.text = ""+bob;
+						int roundedDistance = (int)distanceFromPlayer.magnitude;
+						Distance.text = ""+roundedDistance;
 						
 						if(state != LockState.custom)
 						{

@@ -365,7 +365,7 @@ public class Main : MonoBehaviour {
 					
 				break;
 			case "playMission":
-				if(PremissionScript.calibrate()){
+				if(PremissionScript.isCalibrated()){
 					// The current tilt is saved as the neutral position for the controls.
 					GameData.calibrateValue = -Input.acceleration.y;
 					premission.gameObject.SetActive(false);
@@ -416,7 +416,7 @@ public class Main : MonoBehaviour {
 				initSpecialOffer();
 				break;
 			case "toggleInvert":
-				settingScreen.toogleInvert();
+				settingScreen.toggleInvert();
 				break;
 			case "toggleAudio":
 				settingScreen.toggleSfx();

@@ -7,7 +7,7 @@ public class NPCWalk : MonoBehaviour {
         radius = 40,
         speed = 0.5f;
 
-    private float sin;
+    private float angle;
 
     private Vector3 center;
 
@@ -20,10 +20,10 @@ public class NPCWalk : MonoBehaviour {
 	void Update () {
         Vector3 _pos = center;
 
-        _pos.x += Mathf.Sin(sin) * radius;
-        _pos.z += Mathf.Cos(sin) * radius;
+        _pos.x += Mathf.Sin(angle) * radius;
+        _pos.z += Mathf.Cos(angle) * radius;
 
-        sin += speed * Time.deltaTime;
+        angle += speed * Time.deltaTime;
         transform.LookAt(_pos);
         transform.position = _pos;
 	}

@@ -28,11 +28,11 @@ public class PlayerViaNet : MonoBehaviour
 	Quaternion initRot;
 	Vector3 targetPos;
 	Quaternion targetRot;
-	float prevPing;
+	float prevTimestamp;
 	float deltaTime;
 	float timer;
 	LockObject lockObj;
-	RadarObject r;
+	RadarObject radar;
 	bool needUpdateRenderer;
 	GameObject activeObject;
 	bool startedUpdate;
@@ -123,11 +123,11 @@ public class PlayerViaNet : MonoBehaviour
 				}
 				lockObj.target = activeObject.transform;
 
-				if(r == null) {
-					r = Main.instance.controls.addRadarObject(activeObject.transform, RadarObject.radarIcon.PointGreen);
-					r.important = true;
+				if(radar == null) {
+					radar = Main.instance.controls.addRadarObject(activeObject.transform, RadarObject.radarIcon.PointGreen);
+					radar.important = true;
 				}
-				r.target = activeObject.transform;
+				radar.target = activeObject.transform;
 			}
 		}
 	}
@@ -200,14 +200,14 @@ public class PlayerViaNet : MonoBehaviour
 							initPos = transform.position;
 							initRot = transform.rotation;
 
-							// For example, with prevPing 10.0 and a sample at 10.5, deltaTime is
+							// For example, with prevTimestamp 10.0 and a sample at 10.5, deltaTime is
 							// 0.5, which falls inside the 0.2 to 1 window.
-							deltaTime = timestamps[c] - prevPing;
+							deltaTime = timestamps[c] - prevTimestamp;
 							isDone |= (deltaTime > minDeltaTime && deltaTime < maxDeltaTime && timestamps.Count - c <capDataCount);
 							if(isDone) {
 								targetPos = positions[c];
 								targetRot = rotations[c];
-								prevPing = timestamps[c];
+								prevTimestamp = timestamps[c];
 							}
 
 							positions.RemoveAt(c);
@@ -233,7 +233,7 @@ public class PlayerViaNet : MonoBehaviour
 					transform.position = targetPos = initPos = positions[0];
 					transform.rotation = targetRot = initRot = rotations[0];
 
-					prevPing =  timestamps[0];
+					prevTimestamp =  timestamps[0];
 
 					positions.RemoveAt(0);
 					rotations.RemoveAt(0);

@@ -43,7 +43,7 @@ public class PremissionScript : MonoBehaviour {
 	/// Held "calibrated" while acceleration y is between -0.75 and -0.35 inclusive, e.g. -0.5
 	/// passes and -0.2 fails.
 	/// </summary>
-	public static bool calibrate() {
+	public static bool isCalibrated() {
 		float y = Input.acceleration.y;
 
 		if (y <= -0.35f && y >= -0.75f) {
@@ -56,7 +56,7 @@ public class PremissionScript : MonoBehaviour {
 	/// Sprite reflects the tilt every frame, so it changes back if the device moves out of range.
 	/// </summary>
 	void Update () {
-		if (calibrate()){
+		if (isCalibrated()){
 			buttonSprite.SetSprite(calibratedSprite);
 		} else {
 			buttonSprite.SetSprite(needCalibrateSprite);

@@ -200,12 +200,12 @@ public class ServerManager : MonoBehaviour {
 		debugLog("Network", "Server initialized and ready");
 		addPlayer();
 	}
-	void debugLog(string arg1, string arg2) {
+	void debugLog(string category, string message) {
 		// The log is cleared once it reaches 500 characters so it never grows without bound.
 		if(debugText.Length >= 500) {
 			debugText = string.Empty;	
 		}
-		debugText += arg1 + "\t" + arg2 + "\n";
+		debugText += category + "\t" + message + "\n";
 	}
 	void OnConnectedToServer() {
 		Connected = true;

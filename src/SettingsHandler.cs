@@ -32,7 +32,7 @@ public class SettingsHandler : MonoBehaviour {
 		updateScreen();
 	}
 
-	public void toogleInvert(){
+	public void toggleInvert(){
 		Aircraft.INVERT = (Aircraft.INVERT < 0) ? 1f : -1f;
 		invertOn = Aircraft.INVERT < 0;
 		PlayerPrefs.SetInt("invertControls", invertOn ? 1 : 0);

@@ -22,13 +22,13 @@ public class ShootingStarScript : MonoBehaviour {
     }
 	
 	void Update () {
-        Vector3 vel = transform.localPosition + horiSpeed * Time.deltaTime;
-        vel.y -= vertSpeed * Time.deltaTime;
-        transform.localPosition = vel;
+        Vector3 newPos = transform.localPosition + horiSpeed * Time.deltaTime;
+        newPos.y -= vertSpeed * Time.deltaTime;
+        transform.localPosition = newPos;
         transform.Rotate(Vector3.forward * Time.deltaTime * 120);
 
         // Destroyed once it drops below -60 in local height.
-        if (vel.y <= -60) {
+        if (newPos.y <= -60) {
             Destroy(gameObject);
         }
 	}

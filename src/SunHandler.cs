@@ -83,12 +83,12 @@ public class SunHandler : MonoBehaviour {
 	/// blending by the fraction lightElapsed / lightDuration.
 	/// </summary>
 	void updateScene () {
-		float yaw = timeOfTheDay * Mathf.PI * 2f;
+		float dayAngle = timeOfTheDay * Mathf.PI * 2f;
 		
 		
 		// The light swings on a 40000 unit arc; the absolute sine keeps it above the 4000 unit
 		// offset, so at night it rises again on the far side instead of going below.
-		light.transform.position = Vector3.down * 4000 + Vector3.up * Mathf.Abs(Mathf.Sin(yaw)) * 40000 + Vector3.right  * Mathf.Cos(yaw) * 40000;
+		light.transform.position = Vector3.down * 4000 + Vector3.up * Mathf.Abs(Mathf.Sin(dayAngle)) * 40000 + Vector3.right  * Mathf.Cos(dayAngle) * 40000;
 		
 		Vector3 lookof = Main.instance.cam.horizon.position;
 		light.transform.LookAt(Vector3.zero);

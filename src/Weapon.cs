@@ -93,7 +93,7 @@ public class Weapon : MonoBehaviour {
                 validTargets.Clear();
 
                 if(_t.Length > 0) {
-                    List<FireTarget> _tt = new List<FireTarget>();
+                    List<FireTarget> _inView = new List<FireTarget>();
                     foreach(FireTarget f in _t) {
                         if(f != null) {
                             Vector3 _pos = f.transform.position - Main.instance.cam.transform.position;
@@ -105,7 +105,7 @@ public class Weapon : MonoBehaviour {
                                     if(Mathf.Abs(_vp.x - 0.5f) <= 0.3f) {
                                         if(Mathf.Abs(_vp.y - 0.5f) <= 0.3f) {
                                             f.weight = (lockRange - _pos.magnitude) * _dot / _pos.magnitude;
-                                            _tt.Add(f);
+                                            _inView.Add(f);
                                         } else {
                                             f.endLock();
                                         }
@@ -120,11 +120,11 @@ public class Weapon : MonoBehaviour {
                             }
                         }
                     }
-                    if(_tt.Count > 0) {
-                        _tt.Sort(sortWeights);
+                    if(_inView.Count > 0) {
+                        _inView.Sort(sortWeights);
 
-                        for(int i = 0; i < _tt.Count; i++) {
-                            FireTarget f = _tt[i];
+                        for(int i = 0; i < _inView.Count; i++) {
+                            FireTarget f = _inView[i];
                             if(i < maxLock) {
                                 validTargets.Add(f);
                                 f.initLock();

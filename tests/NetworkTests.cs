@@ -295,7 +295,7 @@ namespace Tests {
 		}
 
 		static float target(PlayerViaNet p) {
-			return Fresh.field<float>(p, "prevPing");
+			return Fresh.field<float>(p, "prevTimestamp");
 		}
 
 		[Fact]
