@@ -89,10 +89,7 @@ public class AutoAircraftControl : MonoBehaviour {
         }
 
 
-        Vector3 pos;
         // Moves by speed units per second along the chosen direction, independent of frame rate.
-        pos = transform.position + (aircraftLookDir * speed) * Time.deltaTime;
-
-        transform.position = pos;
+        transform.position = transform.position + (aircraftLookDir * speed) * Time.deltaTime;
     }
 }

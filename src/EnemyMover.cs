@@ -192,7 +192,6 @@ public class EnemyMover : MonoBehaviour {
 	
 	void tailPlayer(){
 		Vector3 target = tailPos.position - transform.position;
-		float distToTarget = target.magnitude;
 		
 		lookTarget = Quaternion.LookRotation( target );
 		// Speed is capped at randomSpeed plus baseSpeed, and drops toward randomSpeed as the gap

@@ -82,9 +82,8 @@ public class GameControl : MonoBehaviour {
 		// Top speed is rounded up to a multiple of 35, so the dial reads in sevenths; 120 becomes
 		// 140, unit 20, labels 40, 80, 120.
 		int topSpeed = Mathf.CeilToInt(Aircraft.activeAircraft.topAirSpeed / 35f) * 35;
-		// topSpeed / 7 is integer division, done before the cast; it is exact because topSpeed is
-		// a multiple of 35.
-		int speedUnit = Mathf.CeilToInt((float)(topSpeed / 7));
+		// topSpeed / 7 is integer division; it is exact because topSpeed is a multiple of 35.
+		int speedUnit = Mathf.CeilToInt(topSpeed / 7);
 
 		speed0.text = "" + (speedUnit * 2);
 		speed1.text = "" + (speedUnit * 4);

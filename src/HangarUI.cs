@@ -181,10 +181,9 @@ public class HangarUI : MonoBehaviour
 				pricePremiumText.text = currentAircraft.premiumPrice;
 				break;
 			case ShopItem.unlockType.Unlock:
-				int sc = GameData.getSpecialCount();
 				// Page-unlock aircraft unlock once the special count reaches their page index.
 				// This is set on the in-memory item only and is not saved here.
-				if(sc >= currentAircraft.unlockPage){
+				if(GameData.getSpecialCount() >= currentAircraft.unlockPage){
 					currentAircraft.unlocked = true;
 					startButton.SetActive(true);
 				}
@@ -275,8 +274,7 @@ public class HangarUI : MonoBehaviour
 				while (a > 0) {
 					a--;
 					Touch touch = Input.touches[a];
-					TouchPhase tp = touch.phase;
-					if(tp == TouchPhase.Moved){
+					if(touch.phase == TouchPhase.Moved){
 					// Only the bottom quarter of the screen scrolls buttons. The fastest
 					// horizontal drag among the moving touches wins.
 					if ( touch.position.y <= Screen.height * 0.25) {

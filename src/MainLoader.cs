@@ -51,7 +51,7 @@ public class MainLoader : MonoBehaviour
 
 	IEnumerator initLoad()
 	{
-		AudioManager audioManager = (AudioManager)Instantiate(AudioManagerPrefab);
+		Instantiate(AudioManagerPrefab);
 		
 		yield return new WaitForSeconds(audioWait);
 		
@@ -73,7 +73,7 @@ public class MainLoader : MonoBehaviour
 				gameHandler.destroyAble[i].SetActive(false);
 				// On low quality each object is destroyed i seconds later (0, 1, 2, ...),
 				// spreading the cost over time.
-				Destroy(gameHandler.destroyAble[i], (float)i);
+				Destroy(gameHandler.destroyAble[i], i);
 			}
 		}
 		

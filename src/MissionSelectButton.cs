@@ -94,8 +94,7 @@ public class MissionSelectButton : MonoBehaviour
 			// 135, shown as 02:15.
 			int flyTime = Mathf.Max(0,Mathf.FloorToInt(-(float)GameData.star1[mission.missionID]));
 
-			float hoursf = (float)flyTime/60f;
-			int hours = Mathf.FloorToInt(hoursf);
+			int hours = Mathf.FloorToInt(flyTime/60f);
 			int minutes = flyTime % 60;
 			string totalTime = "Total Flight Time: ";
 

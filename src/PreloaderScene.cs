@@ -15,7 +15,7 @@ public class PreloaderScene : MonoBehaviour {
 		}
 		else
 		{
-			Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+			Screen.sleepTimeout = SleepTimeout.NeverSleep;
 			GameData.lowQuality = false;
 
 			// Camera effects need at least 2048 MB of system and graphics memory combined.

@@ -105,8 +105,7 @@ public class RaceMission : MissionObject {
 			if (i < paths.Length) {
 				paths1[i] = paths[i];
 			} else {
-				PathData p = (PathData)Instantiate(paths[0]);
-				paths1[i] = p;
+				paths1[i] = (PathData)Instantiate(paths[0]);
 			}
 		}
 		for (int i=0; i < paths1.Length; i++) {
@@ -144,7 +143,6 @@ public class RaceMission : MissionObject {
 		if (numRingsAll == 0) {
 			inRace = false;
 			Destroy(lockObject);
-			float points = calcPoints(Aircraft.activeAircraft.transform,playerPos);
 			int star = calcStar();
 			// Stars come from how many AI planes finished first; three or more gives zero and
 			// fails the mission.

@@ -127,7 +127,7 @@ public class RoadMesh : MonoBehaviour {
 	
 	public RoadPoint addNewRoadPoint(bool subPoint){
         GameObject p = new GameObject();
-        RoadPoint r = (RoadPoint)p.AddComponent<RoadPoint>();
+        RoadPoint r = p.AddComponent<RoadPoint>();
 		r.isSubPoint = subPoint;
 		
 		// A main point starts at the last road point, or at this object when it is the first.

@@ -90,7 +90,6 @@ public class SunHandler : MonoBehaviour {
 		// offset, so at night it rises again on the far side instead of going below.
 		light.transform.position = Vector3.down * 4000 + Vector3.up * Mathf.Abs(Mathf.Sin(dayAngle)) * 40000 + Vector3.right  * Mathf.Cos(dayAngle) * 40000;
 		
-		Vector3 lookof = Main.instance.cam.horizon.position;
 		light.transform.LookAt(Vector3.zero);
 		// The second LookAt replaces the first, so the light always ends up aimed at the camera.
 		light.transform.LookAt(Main.instance.cam.transform.position);
